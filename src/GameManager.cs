@@ -630,7 +630,7 @@ public class GameManager : SceneBase
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // ポップアップが表示されている場合は、ポップアップを閉じる
-            if (PV_PopupMan.GL_PopupType != POPUP_TYPE.NULL)
+            if (PV_PopupMan.GL_PopupType != POPUP_TYPE.NONE)
             {
                 if (PV_PopupMan.GL_PopupType == POPUP_TYPE.PAUSE)
                 {
@@ -643,12 +643,12 @@ public class GameManager : SceneBase
                 }
             }
             // インフォメーション画面
-            else if (PV_InfoMan.GL_PopupType != POPUP_TYPE.NULL)
+            else if (PV_InfoMan.GL_PopupType != POPUP_TYPE.NONE)
             {
                 PV_InfoMan.ClosePanel();
             }
             // パワーアップ画面
-            else if (PV_PowerMan.GL_PopupType != POPUP_TYPE.NULL)
+            else if (PV_PowerMan.GL_PopupType != POPUP_TYPE.NONE)
             {
                 PV_PowerMan.ClosePanel();
             }

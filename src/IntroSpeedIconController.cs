@@ -14,7 +14,7 @@ public class IntroSpeedIconController : MonoBehaviour {
 	public GameObject GI_RoboLaserPrefab;
 
 	[HideInInspector]
-	public ImageBlinker blink;
+	public UIBlinker blink;
 
 	[HideInInspector]
 	public bool GL_MissileReached = false;
@@ -27,7 +27,7 @@ public class IntroSpeedIconController : MonoBehaviour {
 	
 	private void Start()
 	{
-		this.blink = this.GI_TargetImage.GetComponent<ImageBlinker>();
+		this.blink = this.GI_TargetImage.GetComponent<UIBlinker>();
 	}
 
 	/// <summary>

@@ -127,7 +127,7 @@ public class LockOnController : MonoBehaviour
         info_scale = stage_scale * 1.5f;
 
         GL_CrossHair.transform.localScale = new Vector3(info_scale, info_scale, info_scale);
-        ImageBlinker blink = GL_CrossHair.GetComponent<ImageBlinker>();
+        UIBlinker blink = GL_CrossHair.GetComponent<UIBlinker>();
         blink.GI_ScaleFrom = info_scale;
         blink.GI_ScaleTo = stage_scale;
         blink.StartBlink();
@@ -146,7 +146,7 @@ public class LockOnController : MonoBehaviour
         GL_CrossHair.gameObject.SetActive(false);
 
         // The blinker must be stopped here or it keeps scaling the hidden crosshair.
-        ImageBlinker blink = GL_CrossHair.GetComponent<ImageBlinker>();
+        UIBlinker blink = GL_CrossHair.GetComponent<UIBlinker>();
         blink.StopBlink();
     }
 

@@ -18,7 +18,7 @@ public class SpeedIconController : MonoBehaviour {
     public RectTransform GI_TargetImage;
 
     [HideInInspector]
-    public ImageBlinker  blink;
+    public UIBlinker  blink;
 
     // private
     private Vector3     PV_MissileInitialLocalPos;
@@ -32,7 +32,7 @@ public class SpeedIconController : MonoBehaviour {
     void Start() {
 		// Captured once here so SetToInitialPos always returns to the layout position.
 		PV_MissileInitialLocalPos = GI_MissileRect.localPosition;
-        blink = GI_TargetImage.GetComponent<ImageBlinker>();
+        blink = GI_TargetImage.GetComponent<UIBlinker>();
         blink.StartBlink();
     }
 

@@ -50,6 +50,13 @@ public class UIBlinker : MonoBehaviour
         }
     }
 
+    // Called every frame while wanted, so a blink already running is left as it is.
+    public void EnableBlink()
+    {
+        if ( PV_MySequence == null || !PV_MySequence.IsPlaying() )
+            StartBlink();
+    }
+
     public void StopBlink()
     {
         if ( PV_MySequence == null )

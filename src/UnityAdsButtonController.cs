@@ -53,9 +53,9 @@ public class UnityAdsButtonController : MonoBehaviour{
 
                     GI_PlayEffect.gameObject.SetActive(true);
                     GI_PlayWing.gameObject.SetActive(true);
-                    // The effect object needs ImageBlinker and SimpleGuiRotate components, and the
+                    // The effect object needs UIBlinker and SimpleGuiRotate components, and the
                     // wing needs SimpleGuiRotate, or this throws.
-                    GI_PlayEffect.GetComponent<ImageBlinker>().EnableBlink();
+                    GI_PlayEffect.GetComponent<UIBlinker>().EnableBlink();
                     GI_PlayEffect.GetComponent<SimpleGuiRotate>().SetRotateEnable(true);
                     GI_PlayWing.GetComponent<SimpleGuiRotate>().SetRotateEnable(true);
                 }
