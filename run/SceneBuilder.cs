@@ -72,7 +72,9 @@ public static class SceneBuilder
             b.gameObject.AddComponent<Image>();
         }
 
-        // The fill rule: every still-empty inspector field gets a blank placeholder
+        // The fill rule: every still-empty inspector field gets a blank placeholder; the game
+        // manager's screen parts sit on the overlay canvas
+        Fill(gm, 0, gm.GI_OverRayCanvas.transform);
         foreach (GameObject go in new List<GameObject>(Engine.Objects))
         {
             foreach (Component c in go.GetComponents<Component>())
@@ -384,6 +386,9 @@ public static class SceneBuilder
         block.GI_NextButton = Add<Button>("GI_NextButton", block.transform, typeof(Image));
         block.GI_MacroBitBall = Figure<MacroBitBallController>("GI_MacroBitBall", block);
         block.GI_MacroBitRobo = Figure<MacroBitroboController>("GI_MacroBitRobo", block);
+        // The figures' names (inspector texts)
+        block.GI_MacroBitBall.GetComponent<MacroBitBallController>().GI_NameText = FigureName(block.GI_MacroBitBall, "BIT BALL");
+        block.GI_MacroBitRobo.GetComponent<MacroBitroboController>().GI_NameText = FigureName(block.GI_MacroBitRobo, "BIT ROBO");
         MacroLockOnController lockOn = Figure<MacroLockOnController>("GI_MacroLockon", block).GetComponent<MacroLockOnController>();
         block.GI_MacroLockon = lockOn.gameObject;
         lockOn.GI_IntroSpeedIcon = Add<IntroSpeedIconController>("GI_IntroSpeedIcon", lockOn.transform);
@@ -398,6 +403,13 @@ public static class SceneBuilder
         MacroHexaController hexa = Figure<MacroHexaController>("GI_MacroHexa", block).GetComponent<MacroHexaController>();
         block.GI_MacroHexa = hexa.gameObject;
         hexa.GI_BitBall = Make("GI_BitBall", IntroBall("GI_HexaBall", hexa.transform).transform).GetComponent<RectTransform>();
+    }
+
+    private static TextFx.TextFxUGUI FigureName(GameObject figure, string name)
+    {
+        TextFx.TextFxUGUI text = Add<TextFx.TextFxUGUI>("GI_NameText", figure.transform);
+        text.SetText(name);
+        return text;
     }
 
     private static GameObject Figure<T>(string name, IntroBlockController block) where T : Component
@@ -478,7 +490,7 @@ public static class SceneBuilder
     //------------------------------------------------
     // The fill rule (SCENE.md part 1)
     //------------------------------------------------
-    private static void Fill(Component c, int depth)
+    private static void Fill(Component c, int depth, Transform parent = null)
     {
         if (depth > 6)
         {
@@ -500,7 +512,7 @@ public static class SceneBuilder
                 }
                 else if (ft == typeof(GameObject))
                 {
-                    f.SetValue(c, Make(f.Name, c.transform));
+                    f.SetValue(c, Make(f.Name, parent ?? c.transform));
                 }
                 else if (ft == typeof(Sprite) || ft == typeof(Font) || ft == typeof(AudioClip))
                 {
@@ -510,7 +522,8 @@ public static class SceneBuilder
                 }
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
-                    GameObject child = Make(f.Name, c.transform);
+                    // A button is made as the engine's UI menu makes it: with its Image
+                    GameObject child = ft == typeof(Button) ? Make(f.Name, parent ?? c.transform, typeof(Image)) : Make(f.Name, parent ?? c.transform);
                     Component added = typeof(Transform).IsAssignableFrom(ft) ? child.transform : child.GetComponent(ft) ?? child.AddComponent(ft);
                     f.SetValue(c, added);
                     foreach (Component cc in child.GetComponents<Component>())

@@ -309,10 +309,14 @@ public static class CommonConsts
             return 1 << Random.Range(0, bits);
         }
 
-        // HEXA: with four bits, half the balls are 10..15 (A..F).
-        if (param.HexaMode && bits == 4 && Random.Range(0, 100) < 50)
+        // HEXA: four bits, and half the balls are 10..15 (A..F).
+        if (param.HexaMode)
         {
-            return Random.Range(10, 16);
+            bits = 4;
+            if (Random.Range(0, 100) < 50)
+            {
+                return Random.Range(10, 16);
+            }
         }
 
         return Random.Range(0, 1 << bits);

@@ -83,8 +83,8 @@ public class CommonConstsTests
         Assert.InRange(hexa.Max(), 0, 15);
         Assert.True(hexa.Count(n => n >= 10) > 1000);
         Assert.True(dec.Count(n => n >= 10) < 1000);
-        // Fewer than four bits cannot hold A..F.
-        Assert.Equal(7, Draw(500, () => CommonConsts.GetBallNumber(Param(BIT_TYPE.BIT_3, true), 1, false)).Max());
+        // A hexa stage of fewer bits still draws over four, so A..F show at once.
+        Assert.Equal(15, Draw(500, () => CommonConsts.GetBallNumber(Param(BIT_TYPE.BIT_2, true), 1, false)).Max());
     }
 
     [Fact]
