@@ -116,9 +116,9 @@ public static class SceneBuilder
         sm.GL_BossStage = 1;
         sm.GL_BossPath = PATH_INDEX.STAGE_05;
         sm.Title = Chapter(CHAPTER_ID.TITLE, CHAPTER_TYPE.TITLE, BIT_TYPE.BIT_4, PATH_INDEX.TITLE, 0);
-        sm.Tutorial_01 = Chapter(CHAPTER_ID.TUTOR_BIT_1, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_2, PATH_INDEX.TUTORIAL, 3);
-        sm.Tutorial_02 = Chapter(CHAPTER_ID.TUTOR_BIT_2, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_3, PATH_INDEX.TUTORIAL, 3);
-        sm.Tutorial_03 = Chapter(CHAPTER_ID.TUTOR_BIT_3, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_4, PATH_INDEX.TUTORIAL, 3);
+        sm.Tutorial_01 = Chapter(CHAPTER_ID.TUTOR_BIT_1, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_1, PATH_INDEX.TUTORIAL, 3);
+        sm.Tutorial_02 = Chapter(CHAPTER_ID.TUTOR_BIT_2, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_2, PATH_INDEX.TUTORIAL, 3);
+        sm.Tutorial_03 = Chapter(CHAPTER_ID.TUTOR_BIT_3, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_3, PATH_INDEX.TUTORIAL, 3);
         sm.Tutorial_04 = Chapter(CHAPTER_ID.TUTOR_BIT_4, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_4, PATH_INDEX.TUTORIAL, 3);
         sm.Tutorial_05 = Chapter(CHAPTER_ID.TUTOR_HEXA, CHAPTER_TYPE.TUTORIAL, BIT_TYPE.BIT_4, PATH_INDEX.TUTORIAL, 3);
         sm.GameStage = Chapter(CHAPTER_ID.GAME, CHAPTER_TYPE.GAME, BIT_TYPE.BIT_1, PATH_INDEX.STAGE_01, 0);
@@ -133,7 +133,7 @@ public static class SceneBuilder
         sm.Stage09 = Stage(BIT_TYPE.BIT_4, PATH_INDEX.STAGE_09, BALL_GRAVITY.FAST, 1.5f, 6);
 
         // ロボ・床・ボールの親
-        gm.GI_StageTop = Make("GI_StageTop", sm.transform);
+        gm.GI_StageTop = Make("GI_StageTop", null);
         gm.GI_BitBallTop = Make("GI_BitBallTop", gm.GI_StageTop.transform);
         gm.GI_BitRobo = Make("GI_BitRobo", gm.GI_StageTop.transform, typeof(BitRoboAnimeController), typeof(Animator), typeof(SpriteRenderer), typeof(CircleCollider2D));
         gm.GI_BitRobo.transform.localPosition = new Vector3(0, -3.5f, 0);
