@@ -108,9 +108,18 @@ public static class Program
             PopupManager pm = go.GetComponent<PopupManager>();
             InfoManager im = go.GetComponent<InfoManager>();
             PowerUpManager pu = go.GetComponent<PowerUpManager>();
-            if (pm != null && pm.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + pm.GL_PopupType);
+            if (pm != null && pm.GetType() == typeof(PopupManager) && pm.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + pm.GL_PopupType);
             if (im != null && im.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + im.GL_PopupType);
             if (pu != null && pu.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + pu.GL_PopupType);
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null) lines.Add("slider " + go.name + ": " + slider.value.ToString("F2", CultureInfo.InvariantCulture));
+            SwipeController swipe = go.GetComponent<SwipeController>();
+            if (swipe != null && swipe.GI_ScrollTop.childCount > 0)
+            {
+                // The chapter page the scroll rests on (pages are 920 pixels apart)
+                int page = Mathf.Clamp((int)Math.Round(-swipe.GI_ScrollTop.localPosition.x / 920f), 0, swipe.GI_ScrollTop.childCount - 1);
+                lines.Add("chapter panel: " + swipe.GI_ScrollTop.GetChild(page).name + " (" + (page + 1) + " of " + swipe.GI_ScrollTop.childCount + ")");
+            }
         }
         foreach (GameObject go in all)
         {

@@ -48,6 +48,9 @@ public static class SceneBuilder
         BuildInfo(gm);
         BuildPowerUp(gm);
         overRay.GI_PopupCanvas = gm.GI_PopupCanvas;
+        prefs.GI_IAPCon.GI_InfoCanvas = gm.GI_InfoCanvas;
+        popupMan.GI_GameOverPanel.GetComponent<PopupGmOverController>().GI_PowUpCanvas = gm.GI_PowerUpCanvas;
+        gm.GI_PopupHowTo.GI_PowUpCanvas = gm.GI_PowerUpCanvas;
 
         // BitPanel
         gm.GI_BitPanelCanvas = Add<Canvas>("GI_BitPanelCanvas", null);
@@ -81,6 +84,23 @@ public static class SceneBuilder
             {
                 Fill(c, 0);
             }
+        }
+        // The tutorial's praise texts (inspector wording), hidden until a clear shows one
+        string[] praise = { "GOOD!", "NICE!", "GREAT!", "AWESOME!", "EXCELLENT!" };
+        for (int i = 0; i < praise.Length; i++)
+        {
+            TextFx.TextFxUGUI text = (TextFx.TextFxUGUI)typeof(GameManager).GetField("GI_PraiseText0" + (i + 1)).GetValue(gm);
+            text.SetText(praise[i]);
+            text.gameObject.SetActive(false);
+        }
+        // The game's warning banners (inspector wording), hidden until the game shows one
+        string[,] warnings = { { "GI_BossWarning", "WARNING!" }, { "GI_HexaWarning", "HEXA MODE!" }, { "GI_StealthWarning", "STEALTH MODE!" },
+            { "GI_BossStageWarning", "BOSS STAGE!" }, { "GI_BossStageClearDialog", "STAGE CLEAR!" }, { "GI_BonusWarning", "BONUS STAGE!" } };
+        for (int i = 0; i < warnings.GetLength(0); i++)
+        {
+            TextFx.TextFxUGUI text = (TextFx.TextFxUGUI)typeof(GameManager).GetField(warnings[i, 0]).GetValue(gm);
+            text.SetText(warnings[i, 1]);
+            text.gameObject.SetActive(false);
         }
 
         Engine.Load();

@@ -77,11 +77,11 @@ public class PopupIAPController : PopupBaseController {
     /// fires only after a purchase tap, at most once.
     /// </summary>
     public void PurchaseComplete() {
-        SetPanelContents();
         if ( PV_IsPurchaseClick == true ) {
             CommonData.SendTrackEvent(TRACK_TYPE.PURCHASE_REMOVEADS);
             PV_IsPurchaseClick = false;
         }
+        SetPanelContents();
         GL_PopupMan.GI_TapForeDisabler.gameObject.SetActive( false );
     }
 
