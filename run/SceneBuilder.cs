@@ -85,21 +85,15 @@ public static class SceneBuilder
                 Fill(c, 0);
             }
         }
-        // The tutorial's praise texts (inspector wording), hidden until a clear shows one
-        string[] praise = { "GOOD!", "NICE!", "GREAT!", "AWESOME!", "EXCELLENT!" };
-        for (int i = 0; i < praise.Length; i++)
+        // The praise texts and warning banners (inspector wording), hidden until the game shows one
+        string[,] banners = { { "GI_PraiseText01", "GOOD!" }, { "GI_PraiseText02", "NICE!" }, { "GI_PraiseText03", "GREAT!" },
+            { "GI_PraiseText04", "AWESOME!" }, { "GI_PraiseText05", "EXCELLENT!" }, { "GI_BossWarning", "WARNING!" },
+            { "GI_HexaWarning", "HEXA MODE!" }, { "GI_StealthWarning", "STEALTH MODE!" }, { "GI_BossStageWarning", "BOSS STAGE!" },
+            { "GI_BossStageClearDialog", "STAGE CLEAR!" }, { "GI_BonusWarning", "BONUS STAGE!" } };
+        for (int i = 0; i < banners.GetLength(0); i++)
         {
-            TextFx.TextFxUGUI text = (TextFx.TextFxUGUI)typeof(GameManager).GetField("GI_PraiseText0" + (i + 1)).GetValue(gm);
-            text.SetText(praise[i]);
-            text.gameObject.SetActive(false);
-        }
-        // The game's warning banners (inspector wording), hidden until the game shows one
-        string[,] warnings = { { "GI_BossWarning", "WARNING!" }, { "GI_HexaWarning", "HEXA MODE!" }, { "GI_StealthWarning", "STEALTH MODE!" },
-            { "GI_BossStageWarning", "BOSS STAGE!" }, { "GI_BossStageClearDialog", "STAGE CLEAR!" }, { "GI_BonusWarning", "BONUS STAGE!" } };
-        for (int i = 0; i < warnings.GetLength(0); i++)
-        {
-            TextFx.TextFxUGUI text = (TextFx.TextFxUGUI)typeof(GameManager).GetField(warnings[i, 0]).GetValue(gm);
-            text.SetText(warnings[i, 1]);
+            TextFx.TextFxUGUI text = (TextFx.TextFxUGUI)typeof(GameManager).GetField(banners[i, 0]).GetValue(gm);
+            text.SetText(banners[i, 1]);
             text.gameObject.SetActive(false);
         }
 
