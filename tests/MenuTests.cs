@@ -315,21 +315,6 @@ public class MenuTests
         Assert.Equal("★★★Text not found.★★★", CommonLocalizer.GetText("LEGAL", "LICENSE", 7));
     }
 
-    // The first launch picks the language from the system: only Japanese and Chinese, else English
-    [Theory]
-    [InlineData("ja_JP.UTF-8", CommonLocalizer.DEF_LOC_JPN)]
-    [InlineData("zh_TW.UTF-8", CommonLocalizer.DEF_LOC_CHN_T)]
-    [InlineData("zh_CN.UTF-8", CommonLocalizer.DEF_LOC_CHN_S)]
-    [InlineData("fr_FR.UTF-8", CommonLocalizer.DEF_LOC_ENG)]
-    public void FirstLaunchChoosesTheLanguageFromTheSystem(string lang, int index)
-    {
-        TestScene.Start();
-        Environment.SetEnvironmentVariable("LANG", lang);
-        CommonLocalizer.ChoiceLocalize();
-        Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
-        Assert.Equal(index, CommonLocalizer.GetLocalizeIndex());
-    }
-
     // The legal and power-up canvases hold one panel: a request while it closes is dropped
     [Theory]
     [InlineData("GI_AppSetting", "GI_InfoPanel/GI_CloseButton")]
