@@ -105,12 +105,9 @@ public static class Program
         List<GameObject> all = Engine.Objects.Where(o => o.activeInHierarchy).ToList();
         foreach (GameObject go in all)
         {
+            // The popup canvas, the info canvas and the power-up canvas are each a popup manager
             PopupManager pm = go.GetComponent<PopupManager>();
-            InfoManager im = go.GetComponent<InfoManager>();
-            PowerUpManager pu = go.GetComponent<PowerUpManager>();
-            if (pm != null && pm.GetType() == typeof(PopupManager) && pm.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + pm.GL_PopupType);
-            if (im != null && im.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + im.GL_PopupType);
-            if (pu != null && pu.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + pu.GL_PopupType);
+            if (pm != null && pm.GL_PopupType != POPUP_TYPE.NONE) lines.Add("popup: " + pm.GL_PopupType);
             Slider slider = go.GetComponent<Slider>();
             if (slider != null) lines.Add("slider " + go.name + ": " + slider.value.ToString("F2", CultureInfo.InvariantCulture));
             SwipeController swipe = go.GetComponent<SwipeController>();

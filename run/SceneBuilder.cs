@@ -27,7 +27,6 @@ public static class SceneBuilder
         GameManager gm = Add<GameManager>("GameManager", null);
         gm.GI_TestMode = testMode;
         gm.GI_TestParam = testParam;
-        gm.GI_TotalStar = 0;
         PlayerPrefsManager prefs = Add<PlayerPrefsManager>("GI_PlayerPrefsManager", null);
         gm.GI_PlayerPrefsManager = prefs.gameObject;
         gm.GI_AudioManager = Make("GI_AudioManager", null, typeof(MusicManager), typeof(AudioSource));
@@ -65,14 +64,9 @@ public static class SceneBuilder
         gm.GI_VisibleAnchor.position = new Vector3(Screen.width / 2f, Screen.height * 0.85f, 0);
 
         gm.GI_DebugPanel = Add<Image>("GI_DebugPanel", null);
-        gm.GI_DebugButton1 = Add<Button>("GI_DebugButton1", gm.GI_DebugPanel.transform);
-        gm.GI_DebugButton2 = Add<Button>("GI_DebugButton2", gm.GI_DebugPanel.transform);
-        gm.GI_DebugButton3 = Add<Button>("GI_DebugButton3", gm.GI_DebugPanel.transform);
-        gm.GI_DebugButton4 = Add<Button>("GI_DebugButton4", gm.GI_DebugPanel.transform);
-        gm.GI_DebugButton5 = Add<Button>("GI_DebugButton5", gm.GI_DebugPanel.transform);
-        foreach (Button b in new Button[] { gm.GI_DebugButton1, gm.GI_DebugButton2, gm.GI_DebugButton3, gm.GI_DebugButton4, gm.GI_DebugButton5 })
+        for (int i = 1; i <= 5; i++)
         {
-            b.gameObject.AddComponent<Image>();
+            typeof(GameManager).GetField("GI_DebugButton" + i).SetValue(gm, Add<Button>("GI_DebugButton" + i, gm.GI_DebugPanel.transform, typeof(Image)));
         }
 
         // The fill rule: every still-empty inspector field gets a blank placeholder; the game

@@ -18,8 +18,6 @@ namespace StandIn
         public static event Action<float> Ticked;
         public static event Action Resetting;
 
-        public static bool Loaded { get { return Core.loaded; } }
-
         // Every live object: roots in creation order, each followed by its children, depth first.
         public static IEnumerable<GameObject> Objects { get { return Core.AllObjects(); } }
 

@@ -15,7 +15,6 @@ namespace GooglePlayGames
         {
             public bool authenticated { get; set; }
             public string id { get { return "local-player"; } }
-            public string userName { get { return "Player"; } }
 
             public void Authenticate(System.Action<bool, string> callback)
             {

@@ -16,8 +16,6 @@ namespace UnityEngine
     {
         static readonly List<AudioSource> sounding = new List<AudioSource>();
 
-        AudioClip m_Clip;
-        bool m_Loop;
         float m_Volume = 1f;
         bool playing;
         bool paused;
@@ -30,17 +28,9 @@ namespace UnityEngine
             StandIn.Engine.Resetting += sounding.Clear;
         }
 
-        public AudioClip clip
-        {
-            get { return m_Clip; }
-            set { m_Clip = value; }
-        }
+        public AudioClip clip { get; set; }
 
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
+        public bool loop { get; set; }
 
         public float volume
         {
@@ -53,12 +43,12 @@ namespace UnityEngine
         // Starts the clip from its beginning (again, if it was playing).
         public void Play()
         {
-            if (!isActiveAndEnabled || m_Clip == null) return;
+            if (!isActiveAndEnabled || clip == null) return;
             playing = true;
             paused = false;
             elapsed = 0f;
             if (!sounding.Contains(this)) sounding.Add(this);
-            Record(m_Clip, m_Volume);
+            Record(clip, m_Volume);
         }
 
         public void Stop()
@@ -104,9 +94,9 @@ namespace UnityEngine
                     sounding.Remove(s);
                     continue;
                 }
-                if (s.paused || s.m_Loop) continue;
+                if (s.paused || s.loop) continue;
                 s.elapsed += 1f / 60f;
-                if (s.m_Clip == null || s.elapsed >= s.m_Clip.seconds) s.Stop();
+                if (s.clip == null || s.elapsed >= s.clip.seconds) s.Stop();
             }
         }
     }

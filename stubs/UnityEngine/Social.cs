@@ -12,7 +12,6 @@ namespace UnityEngine.SocialPlatforms
         void Authenticate(Action<bool, string> callback);
         bool authenticated { get; }
         string id { get; }
-        string userName { get; }
     }
 
     public interface IScore
@@ -44,7 +43,6 @@ namespace UnityEngine
 
             public bool authenticated { get { return false; } }
             public string id { get { return ""; } }
-            public string userName { get { return ""; } }
         }
 
         static readonly ILocalUser noUser = new NoUser();
