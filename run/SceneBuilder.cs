@@ -12,6 +12,8 @@ public static class SceneBuilder
     // The scene's one instance of each manager; fields of these types point at it.
     private static Dictionary<Type, Component> PV_Shared;
     private static Transform PV_Prefabs;
+    // The overlay canvas's part behind the chapter panel: the game manager's screen parts
+    private static Transform PV_Screen;
 
     //------------------------------------------------
     // Builds the scene and loads it (Awake/OnEnable)
@@ -40,6 +42,11 @@ public static class SceneBuilder
         PV_Shared[typeof(SceneBase)] = gm;
 
         BuildPrefabs(gm);
+        // The power-up and remove-ads buttons sit inside the balloons the game shows and hides
+        gm.GI_PowerUpBaloon = Add<Image>("GI_PowerUpBaloon", PV_Screen);
+        gm.GI_PowerUpButton = Add<Button>("GI_PowerUpButton", gm.GI_PowerUpBaloon.transform, typeof(Image));
+        gm.GI_RemoveAdsBaloon = Add<Image>("GI_RemoveAdsBaloon", PV_Screen);
+        gm.GI_RemoveAdsButton = Add<Button>("GI_RemoveAdsButton", gm.GI_RemoveAdsBaloon.transform, typeof(Image));
         PopupManager popupMan = BuildPopups(gm, prefs);
         gm.GI_IAPListener = BuildStore(prefs);
         BuildIntro(gm);
@@ -70,8 +77,9 @@ public static class SceneBuilder
         }
 
         // The fill rule: every still-empty inspector field gets a blank placeholder; the game
-        // manager's screen parts sit on the overlay canvas
-        Fill(gm, 0, gm.GI_OverRayCanvas.transform);
+        // manager's screen parts sit on the overlay canvas, behind the chapter panel
+        Fill(gm, 0, PV_Screen);
+        gm.GI_PowerUpCanvas.GetComponentInChildren<PopupPowController>().GI_StarText = gm.GI_StarText;
         foreach (GameObject go in new List<GameObject>(Engine.Objects))
         {
             foreach (Component c in go.GetComponents<Component>())
@@ -83,12 +91,37 @@ public static class SceneBuilder
         string[,] banners = { { "GI_PraiseText01", "GOOD!" }, { "GI_PraiseText02", "NICE!" }, { "GI_PraiseText03", "GREAT!" },
             { "GI_PraiseText04", "AWESOME!" }, { "GI_PraiseText05", "EXCELLENT!" }, { "GI_BossWarning", "WARNING!" },
             { "GI_HexaWarning", "HEXA MODE!" }, { "GI_StealthWarning", "STEALTH MODE!" }, { "GI_BossStageWarning", "BOSS STAGE!" },
-            { "GI_BossStageClearDialog", "STAGE CLEAR!" }, { "GI_BonusWarning", "BONUS STAGE!" } };
+            { "GI_BossStageClearDialog", "STAGE CLEAR!" }, { "GI_BonusWarning", "BONUS STAGE!" }, { "GI_TrainingText", "TRAINING" } };
         for (int i = 0; i < banners.GetLength(0); i++)
         {
             TextFx.TextFxUGUI text = (TextFx.TextFxUGUI)typeof(GameManager).GetField(banners[i, 0]).GetValue(gm);
             text.SetText(banners[i, 1]);
             text.gameObject.SetActive(false);
+        }
+        // The labels the game shows, hides or plays but never writes (inspector wording), by
+        // owner object and field
+        string[,] labels = { { "GameManager.GI_ScoreTitle", "SCORE" }, { "GameManager.GI_ScoreTitleHigh", "BEST SCORE" },
+            { "GameManager.GI_RankTitle", "RANK" }, { "GameManager.GI_RankTitleHigh", "BEST RANK" },
+            { "GI_GameOverPanel.GI_TitleBest", "BEST" }, { "GI_GameOverPanel.GI_TitleRank", "RANK" },
+            { "GI_GameOverPanel.GI_MovieReadyText", "Watch a video to continue" },
+            { "GI_MovieButton.GI_ReadyText", "Video ready" }, { "GI_MovieButton.GI_FailedText", "No video now" },
+            { "GI_RemoveAdsPanel.GI_PurchaseText", "Remove all ads" }, { "GI_RemoveAdsPanel.GI_ThanksText", "Ads removed. Thank you!" },
+            { "GI_HowToPanel.GI_PowupText", "POWER UP!" }, { "GI_HexaPanel.GI_WarningText", "Numbers in hexadecimal!" },
+            { "GI_StealthPanel.GI_WarningText", "Numbers are hidden!" } };
+        foreach (GameObject go in Engine.Objects)
+        {
+            for (int i = 0; i < labels.GetLength(0); i++)
+            {
+                string[] at = labels[i, 0].Split('.');
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    FieldInfo f = c.GetType().GetField(at[1]);
+                    if (go.name == at[0] && f != null)
+                    {
+                        ((Text)f.GetValue(c)).text = labels[i, 1];
+                    }
+                }
+            }
         }
 
         Engine.Load();
@@ -230,24 +263,31 @@ public static class SceneBuilder
         OverRayManager om = Add<OverRayManager>("GI_OverRayCanvas", null, typeof(Canvas), typeof(CanvasGroup));
         gm.GI_OverRayCanvas = om.GetComponent<Canvas>();
         om.GI_MySelf = gm.GI_OverRayCanvas;
+        PV_Screen = Make("Screen", om.transform).transform;
         om.GI_LogoTop = Add<LogoController>("GI_LogoTop", om.transform).GetComponent<RectTransform>();
         LogoController logo = om.GI_LogoTop.GetComponent<LogoController>();
         logo.GI_MainLogo = Add<Image>("GI_MainLogo", logo.transform, typeof(SpriteLocalizer));
-        SwipeController swipe = Add<SwipeController>("GI_ChapterTop", om.transform, typeof(Image));
-        om.GI_ChapterTop = swipe.GetComponent<Image>();
-        swipe.GI_MySelf = om.GI_ChapterTop;
-        swipe.GI_ChapterIntroPrefab = ChapterPrefab("GI_ChapterIntroPrefab", typeof(ChapterIntroController), "INTROBUTTON");
-        swipe.GI_ChapterPrefab = ChapterPrefab("GI_ChapterPrefab", typeof(ChapterController), "PLAYBUTTON");
-        swipe.GI_ChapterGamePrefab = ChapterPrefab("GI_ChapterGamePrefab", typeof(ChapterGameController), "GAMEBUTTON");
-        swipe.GI_CloseButton = Add<Button>("GI_CloseButton", swipe.transform, typeof(Image));
-        swipe.GI_CloseButton.tag = "CLOSEBUTTON";
-        swipe.GI_CloseButton.enabled = false;
         om.GI_PlayButton = Add<Button>("GI_PlayButton", om.transform, typeof(Image));
         om.GI_PlayX2Button = AdsButton("GI_PlayX2Button", om.transform, "rewardedVideo");
         UnityAdsButtonController x2 = om.GI_PlayX2Button.GetComponent<UnityAdsButtonController>();
         x2.GI_IsPlayButton = true;
         x2.GI_PlayEffect = Add<Image>("GI_PlayEffect", x2.transform, typeof(UIBlinker), typeof(SimpleGuiRotate));
         x2.GI_PlayWing = Add<Image>("GI_PlayWing", x2.transform, typeof(SimpleGuiRotate));
+        om.GI_PauseButton = Add<Button>("GI_PauseButton", om.transform, typeof(Image));
+        // The chapter panel, in front of its back tap blocker and behind the fore one
+        om.GI_TapBackDisabler = Blocker("GI_TapBackDisabler", om.transform, false);
+        SwipeController swipe = Add<SwipeController>("GI_ChapterTop", om.transform, typeof(Image));
+        om.GI_ChapterTop = swipe.GetComponent<Image>();
+        swipe.GI_MySelf = om.GI_ChapterTop;
+        swipe.GI_ScrollTop = Make("GI_ScrollTop", swipe.transform).GetComponent<RectTransform>();
+        swipe.GI_ChapterIntroPrefab = ChapterPrefab("GI_ChapterIntroPrefab", typeof(ChapterIntroController), "INTROBUTTON");
+        swipe.GI_ChapterPrefab = ChapterPrefab("GI_ChapterPrefab", typeof(ChapterController), "PLAYBUTTON");
+        swipe.GI_ChapterGamePrefab = ChapterPrefab("GI_ChapterGamePrefab", typeof(ChapterGameController), "GAMEBUTTON");
+        swipe.GI_CloseButton = Add<Button>("GI_CloseButton", swipe.transform, typeof(Image));
+        swipe.GI_CloseButton.tag = "CLOSEBUTTON";
+        swipe.GI_CloseButton.enabled = false;
+        swipe.GI_TapForeDisabler = Blocker("GI_TapForeDisabler", swipe.transform, false);
+        om.GI_TapForeDisabler = Blocker("GI_TapForeDisabler", om.transform, false);
         om.GI_PointPrefab = Make("GI_PointPrefab", PV_Prefabs, typeof(PointController), typeof(Image), typeof(CanvasGroup));
         om.GI_StarPrefab = Make("GI_StarPrefab", PV_Prefabs, typeof(StarController), typeof(Image), typeof(CanvasGroup));
         StarController star = om.GI_StarPrefab.GetComponent<StarController>();
@@ -280,7 +320,9 @@ public static class SceneBuilder
     {
         PopupManager pm = Add<PopupManager>("GI_PopupCanvas", null, typeof(Canvas), typeof(CanvasGroup));
         gm.GI_PopupCanvas = pm.GetComponent<Canvas>();
+        gm.GI_PopupCanvas.sortingOrder = 2;
         Transform t = pm.transform;
+        pm.GI_TapBackDisabler = Blocker("GI_TapBackDisabler", t, true);
         pm.GI_ConfigPanel = Panel<PopupConfigController>("GI_ConfigPanel", t);
         pm.GI_RemoveAdsPanel = Panel<PopupIAPController>("GI_RemoveAdsPanel", t);
         pm.GI_ExitPanel = Panel<PopupExitController>("GI_ExitPanel", t);
@@ -293,6 +335,7 @@ public static class SceneBuilder
         pm.GI_BonusPanel = Panel<PopupLoginController>("GI_BonusPanel", t);
         pm.GI_StealthPanel = Panel<PopupStealthController>("GI_StealthPanel", t);
         pm.GI_HexaPanel = Panel<PopupHexaController>("GI_HexaPanel", t);
+        pm.GI_TapForeDisabler = Blocker("GI_TapForeDisabler", t, false);
 
         PopupIAPController iap = pm.GI_RemoveAdsPanel.GetComponent<PopupIAPController>();
         prefs.GI_PopupMan = pm;
@@ -310,12 +353,16 @@ public static class SceneBuilder
         howTo.GI_BinCon2 = TutorBinary(howTo, "GI_TutorBit_2", BIT_TYPE.BIT_2);
         howTo.GI_BinCon3 = TutorBinary(howTo, "GI_TutorBit_3", BIT_TYPE.BIT_3);
         howTo.GI_BinCon4 = TutorBinary(howTo, "GI_TutorBit_4", BIT_TYPE.BIT_4);
+        howTo.GI_PowerUp = Add<Image>("GI_PowerUp", howTo.transform);
+        howTo.GI_PowupButton = Add<Button>("GI_PowupButton", howTo.GI_PowerUp.transform, typeof(Image));
+        howTo.GI_PowupText = Add<TextFx.TextFxUGUI>("GI_PowupText", howTo.GI_PowerUp.transform);
 
         PopupReviewController review = pm.GI_ReviewPanel.GetComponent<PopupReviewController>();
         review.GI_OpenURL_iOS = "https://apps.example.com/review/ios";
         review.GI_OpenURL_Android = "https://apps.example.com/review/android";
         PopupDoubleController x2 = pm.GI_DoublePointPanel.GetComponent<PopupDoubleController>();
         x2.GI_DoubleButton = AdsButton("GI_DoubleButton", x2.transform, "rewardedVideo");
+        x2.GI_TapForeDisabler = Blocker("GI_TapForeDisabler", x2.transform, false);
         PopupHexaController hexa = pm.GI_HexaPanel.GetComponent<PopupHexaController>();
         hexa.GI_DecimalBall = IntroBall("GI_DecimalBall", hexa.transform);
         hexa.GI_HexaBall = IntroBall("GI_HexaBall", hexa.transform);
@@ -325,6 +372,16 @@ public static class SceneBuilder
         gm.GI_LoginPanel = pm.GI_BonusPanel;
         gm.GI_PopupHowTo = howTo;
         return pm;
+    }
+
+    // A tap blocker: an Image stretched over the whole screen
+    private static Image Blocker(string name, Transform parent, bool active)
+    {
+        Image blocker = Add<Image>(name, parent);
+        blocker.rectTransform.anchorMin = Vector2.zero;
+        blocker.rectTransform.anchorMax = Vector2.one;
+        blocker.gameObject.SetActive(active);
+        return blocker;
     }
 
     private static Image Panel<T>(string name, Transform parent) where T : Component
@@ -388,7 +445,12 @@ public static class SceneBuilder
     {
         IntroManager im = Add<IntroManager>("GI_IntroCanvas", null, typeof(Canvas), typeof(CanvasGroup));
         gm.GI_IntroCanvas = im.GetComponent<Canvas>();
+        gm.GI_IntroCanvas.sortingOrder = 1;
         im.GI_BitRobo = Make("GI_BitRobo", im.transform, typeof(BitRoboAnimeController), typeof(Animator), typeof(SpriteRenderer));
+        // The pages, in front of the back tap blocker and behind the fore one
+        im.GI_BackTapDisabler = Blocker("GI_BackTapDisabler", im.transform, false);
+        im.GI_TutorTop = Make("GI_TutorTop", im.transform).GetComponent<RectTransform>();
+        im.GI_ForeTapDisabler = Blocker("GI_ForeTapDisabler", im.transform, false);
         IntroBlockController block = Add<IntroBlockController>("GI_IntroBlockPrefab", PV_Prefabs);
         im.GI_IntroBlockPrefab = block.gameObject;
         block.GI_NextButton = Add<Button>("GI_NextButton", block.transform, typeof(Image));
@@ -432,8 +494,12 @@ public static class SceneBuilder
     //------------------------------------------------
     private static void BuildAds(GameManager gm)
     {
-        AdsPanelManager ads = Add<AdsPanelManager>("GI_AdsPanel", gm.GI_OverRayCanvas.transform);
+        AdsPanelManager ads = Add<AdsPanelManager>("GI_AdsPanel", PV_Screen);
         gm.GI_AdsPanel = ads.GetComponent<RectTransform>();
+        // The menu images that InitAppAds leaves in place sit in the control panel that StopAdsLoop shrinks
+        ads.GI_ControlPanel = Make("GI_ControlPanel", ads.transform).GetComponent<RectTransform>();
+        ads.GI_StageSelect = Add<Image>("GI_StageSelect", ads.GI_ControlPanel);
+        ads.GI_Ranking = Add<Image>("GI_Ranking", ads.GI_ControlPanel);
         string[] links = { "GI_LinkTryPointer", "GI_LinkTryRun", "GI_LinkTryLogic", "GI_LinkExClimbing", "GI_LinkSlimio" };
         foreach (string link in links)
         {
@@ -450,7 +516,10 @@ public static class SceneBuilder
     {
         InfoManager info = Add<InfoManager>("GI_InfoCanvas", null, typeof(Canvas), typeof(CanvasGroup));
         gm.GI_InfoCanvas = info.GetComponent<Canvas>();
+        gm.GI_InfoCanvas.sortingOrder = 3;
+        info.GI_TapBackDisabler = Blocker("GI_TapBackDisabler", info.transform, true);
         info.GI_InfoPanel = Panel<PopupInfoController>("GI_InfoPanel", info.transform);
+        info.GI_TapForeDisabler = Blocker("GI_TapForeDisabler", info.transform, false);
         PopupInfoController panel = info.GI_InfoPanel.GetComponent<PopupInfoController>();
         panel.GI_LegalText = Add<Text>("GI_LegalText", panel.transform, typeof(TextLocalizer));
         TextLocalizer legal = panel.GI_LegalText.GetComponent<TextLocalizer>();
@@ -466,7 +535,10 @@ public static class SceneBuilder
     {
         PowerUpManager pu = Add<PowerUpManager>("GI_PowerUpCanvas", null, typeof(Canvas), typeof(CanvasGroup));
         gm.GI_PowerUpCanvas = pu.GetComponent<Canvas>();
+        gm.GI_PowerUpCanvas.sortingOrder = 3;
+        pu.GI_TapBackDisabler = Blocker("GI_TapBackDisabler", pu.transform, true);
         pu.GI_PowerUpPanel = Panel<PopupPowController>("GI_PowerUpPanel", pu.transform);
+        pu.GI_TapForeDisabler = Blocker("GI_TapForeDisabler", pu.transform, false);
         PopupPowController pow = pu.GI_PowerUpPanel.GetComponent<PopupPowController>();
         pow.GI_SpeedIconNow = SpeedIcon("GI_SpeedIconNow", pow.transform);
         pow.GI_SpeedIconUp = SpeedIcon("GI_SpeedIconUp", pow.transform);

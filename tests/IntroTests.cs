@@ -15,4 +15,16 @@ public class IntroTests
         Assert.Contains("text GI_TutorText: Tap the bit buttons", TestScene.Show());
         TestScene.NoErrors();
     }
+
+    // The fore tap blocker holds while a page slides in, so a double tap moves one page
+    [Fact]
+    public void DoubleTapOnNextMovesOnePage()
+    {
+        TestScene.Start();
+        TestScene.Type("wait 1", "tap GI_NextButton", "tap GI_NextButton", "wait 0.5");
+        string screen = TestScene.Show();
+        Assert.Contains("text GI_TutorText: Tap the bit buttons", screen);
+        Assert.DoesNotContain("text GI_TutorText: Number balls", screen);
+        TestScene.NoErrors();
+    }
 }

@@ -54,7 +54,9 @@ public class MenuTests
         Assert.Equal(new[] { "ui_menu_button_click_22@1.00" }, Engine.Sounds);
         Assert.Equal(1, gm.GL_Prefs.GL_MissileSpeed);
         Assert.Equal(0, gm.GI_TotalStar);
-        TestScene.Type("tap GI_PowerUpPanel/GI_CloseButton", "wait 0.5", "tap GI_PlayButton", "wait 0.1");
+        TestScene.Type("tap GI_PowerUpPanel/GI_CloseButton", "wait 0.5");
+        Assert.Contains("text GI_StarText: 0", TestScene.Show());
+        TestScene.Type("tap GI_PlayButton", "wait 0.1");
         Assert.Equal(CommonConsts.GetLockOnCount(8), gm.GL_LockOnMax);
         Assert.Equal(CommonConsts.GetMissileSpeed(1), gm.GL_MissileSpeed);
         // the game-over popup offers the same panel
@@ -122,6 +124,7 @@ public class MenuTests
         GameManager gm = Title();
         TestScene.Type("tap GI_RemoveAdsButton", "wait 0.5");
         Assert.Contains("popup: REMOVE_ADS", TestScene.Show());
+        Assert.Contains("text GI_PurchaseText: Remove all ads", TestScene.Show());
         Button purchase = Program.Find("GI_PurchaseButton").GetComponent<Button>();
         foreach (string button in new[] { "GI_PurchaseButton", "GI_RestoreButton" })
         {

@@ -134,17 +134,17 @@ public class TitleTutorialTests
         Assert.Contains("text GI_PraiseText05: EXCELLENT!", TestScene.Show());
         Assert.Equal(HOWTO_TYPE.BIT_3, gm.GI_PopupHowTo.GL_Type);
 
-        TestScene.Type("wait 1.5", "tap GI_HowToPanel/GI_CloseButton", "wait 0.5");
+        TestScene.Type("wait 2", "tap GI_HowToPanel/GI_CloseButton", "wait 0.5");
         PlayStage(gm);
         Assert.Equal(HOWTO_TYPE.BIT_4, gm.GI_PopupHowTo.GL_Type);
 
         // 4-bit how-to, then the power-up how-to, then the 4-bit stage and the tutorial's end
-        TestScene.Type("wait 1.5", "tap GI_HowToPanel/GI_CloseButton", "wait 0.5");
+        TestScene.Type("wait 2", "tap GI_HowToPanel/GI_CloseButton", "wait 0.5");
         Assert.Equal(HOWTO_TYPE.POWER_UP, gm.GI_PopupHowTo.GL_Type);
         Assert.Equal(POPUP_TYPE.HOW_TO, Popups(gm).GL_PopupType);
         TestScene.Type("tap GI_HowToPanel/GI_CloseButton", "wait 0.5");
         PlayStage(gm);
-        TestScene.Type("wait 1.5");
+        TestScene.Type("wait 2");
         Assert.Equal(POPUP_TYPE.TUTOR_END, Popups(gm).GL_PopupType);
 
         TestScene.Type("tap GI_TutorEndPanel/GI_CloseButton", "wait 1");

@@ -17,7 +17,7 @@ namespace StandIn
         // go is the raycast hit; the position is its screen point.
         public static void Tap(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy) return;
+            if (!Hit(go)) return;
             PointerEventData data = Pointer(go);
             Button button = Nearest<Button>(go);
             if (button != null)
@@ -33,7 +33,7 @@ namespace StandIn
         // (left if negative), end-drag and up at the last point. A Button is never clicked by a drag.
         public static void Drag(GameObject go, float dx)
         {
-            if (go == null || !go.activeInHierarchy) return;
+            if (!Hit(go)) return;
             PointerEventData data = Pointer(go);
             Vector2 start = data.position;
             foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(data);
@@ -44,6 +44,36 @@ namespace StandIn
             }
             foreach (IEndDragHandler h in Handlers<IEndDragHandler>(go)) h.OnEndDrag(data);
             foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(data);
+        }
+
+        // As the engine's raycast: an object scaled to zero (by its own scale or an ancestor's) is not
+        // hit, and a touch is swallowed by an active Image stretched over the whole screen (a tap
+        // blocker) drawn in front of the object. Drawing order: the canvas's sortingOrder, then the
+        // hierarchy (a later sibling and all under it in front), so go's ancestors are behind it.
+        static bool Hit(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
+            }
+            List<GameObject> all = new List<GameObject>(Objects);
+            int at = all.IndexOf(go), order = SortingOrder(go);
+            for (int i = 0; i < all.Count; i++)
+            {
+                Image image = all[i].GetComponent<Image>();
+                RectTransform rt = all[i].GetComponent<RectTransform>();
+                if (image == null || !image.isActiveAndEnabled || rt.anchorMin != Vector2.zero || rt.anchorMax != Vector2.one) continue;
+                int o = SortingOrder(all[i]);
+                if (o > order || (o == order && i > at)) return false;
+            }
+            return true;
+        }
+
+        static int SortingOrder(GameObject go)
+        {
+            Canvas canvas = Nearest<Canvas>(go);
+            return canvas != null ? canvas.sortingOrder : 0;
         }
 
         // An object under a Canvas is on the overlay (world = screen pixels); others are seen by

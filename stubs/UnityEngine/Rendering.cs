@@ -105,8 +105,10 @@ namespace UnityEngine
         }
     }
 
+    // A canvas of higher sortingOrder is drawn (and touched) in front.
     public sealed class Canvas : Behaviour
     {
+        public int sortingOrder { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
