@@ -6,13 +6,13 @@ using System.Reflection;
 using StandIn;
 using Xunit;
 
-// Starts the scene the program builds on a fresh engine, with its own prefs file.
+// Starts the scene the program builds on a fresh engine, with its own prefs and leaderboard files.
 public static class TestScene
 {
     public static string PrefsPath;
 
-    // A new prefs file (or the given one, for a later launch) and the scene after its first frame,
-    // with LANG as the system language
+    // A new prefs file (or the given one, for a later launch), the leaderboard file beside it and the
+    // scene after its first frame, with LANG as the system language
     public static GameManager Start(string prefsPath = null, bool testMode = false, TestParameter param = null, string lang = "en_US.UTF-8")
     {
         Engine.Reset();
@@ -23,6 +23,7 @@ public static class TestScene
         }
         PrefsPath = prefsPath;
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
+        Environment.SetEnvironmentVariable("LEADERBOARD_PATH", prefsPath + ".leaderboard");
         Environment.SetEnvironmentVariable("LANG", lang);
         UnityEngine.Random.InitState(1);
         GameManager gm = SceneBuilder.Build(testMode, param);

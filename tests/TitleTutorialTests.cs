@@ -74,9 +74,8 @@ public class TitleTutorialTests
         Assert.DoesNotContain("GI_TutorText", screen);
         Assert.Contains("popup: BONUS", screen);
         Assert.Contains("text GI_BonusText: 300", screen);
-        // The best score and rank: the saved ones, or the leaderboard's (kept for the process)
-        Assert.Matches("text GI_ScoreText: [0-9]+", screen);
-        Assert.Matches("text GI_RankText: ([0-9]+|-)", screen);
+        Assert.Equal("0", gm.GI_ScoreText.text);
+        Assert.Equal("-", gm.GI_RankText.text);
         Assert.Contains("text GI_StarText: 0", screen);
         foreach (string button in new[] { "GI_PlayButton", "GI_PowerUpButton", "GI_RemoveAdsButton", "GI_Config", "GI_AppSetting", "GI_StageSelect", "GI_Ranking" })
         {

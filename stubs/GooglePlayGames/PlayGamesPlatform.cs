@@ -1,7 +1,10 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames): Activate makes UnityEngine.Social use
 // a local leaderboard service with one local player. Sign-in always succeeds (and lasts until
-// StandIn.Engine.Reset); each board keeps every player's best score for the life of the process.
+// StandIn.Engine.Reset); each board keeps every player's best score. The boards are read from a file
+// at the first Activate (after a Reset, again) and written at each report: $LEADERBOARD_PATH, or
+// Leaderboard.txt in the working folder; one score a line: board, player id and score separated by tabs.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -35,12 +38,26 @@ namespace GooglePlayGames
         readonly LocalUser user = new LocalUser();
         // board → player id → best score
         readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
+        readonly string file;
 
         [ModuleInitializer]
         internal static void Hook()
         {
             // Social.Active is cleared by Reset too, so the next Activate sets it again.
-            StandIn.Engine.Resetting += () => { if (instance != null) instance.user.authenticated = false; };
+            StandIn.Engine.Resetting += () => { instance = null; };
+        }
+
+        PlayGamesPlatform()
+        {
+            string env = System.Environment.GetEnvironmentVariable("LEADERBOARD_PATH");
+            file = string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "Leaderboard.txt") : env;
+            if (!File.Exists(file)) return;
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] parts = line.Split('\t');
+                long score;
+                if (parts.Length == 3 && long.TryParse(parts[2], out score)) Keep(parts[0], parts[1], score);
+            }
         }
 
         public static PlayGamesPlatform Activate()
@@ -59,6 +76,16 @@ namespace GooglePlayGames
                 if (callback != null) callback(false);
                 return;
             }
+            Keep(board, user.id, score);
+            string dir = Path.GetDirectoryName(Path.GetFullPath(file));
+            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+            File.WriteAllLines(file, boards.SelectMany(b => b.Value.Select(p => b.Key + "\t" + p.Key + "\t" + p.Value)));
+            if (callback != null) callback(true);
+        }
+
+        // The player's best on the board
+        void Keep(string board, string player, long score)
+        {
             Dictionary<string, long> scores;
             if (!boards.TryGetValue(board, out scores))
             {
@@ -66,8 +93,7 @@ namespace GooglePlayGames
                 boards[board] = scores;
             }
             long best;
-            if (!scores.TryGetValue(user.id, out best) || score > best) scores[user.id] = score;
-            if (callback != null) callback(true);
+            if (!scores.TryGetValue(player, out best) || score > best) scores[player] = score;
         }
 
         public void LoadScores(string board, System.Action<IScore[]> callback)
