@@ -1,5 +1,5 @@
 // Stand-in for the TextFx text-effect package (TextFx.TextFxUGUI): a UI Text whose effect player
-// records each time the effect is played instead of animating the letters.
+// does nothing (the letters are not animated).
 using UnityEngine.UI;
 
 namespace TextFx
@@ -16,11 +16,6 @@ namespace TextFx
 
     public class TextFxAnimationManager
     {
-        // How many times the effect was played, and with which delay and animation index last.
-        public int PlayCount { get; private set; }
-        public float LastDelay { get; private set; }
-        public int LastIndex { get; private set; }
-
         public void PlayAnimation()
         {
             PlayAnimation(0f, 0);
@@ -28,9 +23,6 @@ namespace TextFx
 
         public void PlayAnimation(float delay, int index)
         {
-            PlayCount++;
-            LastDelay = delay;
-            LastIndex = index;
         }
     }
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return !IsDead(o); }
-
         public override bool Equals(object other)
         {
             if (other != null && !(other is Object)) return false;
@@ -250,11 +248,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null && routine.owner == this) Core.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Core.StopCoroutine(this, routine);
         }
 
         public void Invoke(string methodName, float time)

@@ -378,14 +378,6 @@ namespace UnityEngine
             if (c.waitingFor != null && c.waitingFor.parent == c) StopCoroutine(c.waitingFor);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.owner == owner && ReferenceEquals(c.routine, routine)) StopCoroutine(c);
-            }
-        }
-
         static void StopCoroutinesWhere(Predicate<Coroutine> match)
         {
             foreach (Coroutine c in coroutines.ToArray())

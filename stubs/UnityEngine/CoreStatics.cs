@@ -37,8 +37,6 @@ namespace UnityEngine
 
         // Scaled time of the current frame (fixedDeltaTime inside FixedUpdate, as the engine does).
         public static float deltaTime { get { return inFixedStep ? FixedStep : frameDelta; } }
-        public static float time { get { return (float)now; } }
-        internal static int frameCount { get { return frames; } }
 
         public static float timeScale
         {

@@ -48,12 +48,6 @@ namespace UnityEngine
             set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         internal Vector3 lossyScale
         {
             get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's drawn components and assets: Renderer, SpriteRenderer, Sprite, Font, TextAsset,
 // Animator, ParticleSystem, ParticleSystemRenderer, LineRenderer, Canvas, CanvasGroup.
 // Nothing is drawn: they keep the values the scripts set.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -59,50 +58,21 @@ namespace UnityEngine
         readonly Vector3[] points = new Vector3[2];
 
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
-    // No state machine: the parameters are only remembered. A trigger stays set (GetBool reads
-    // true) because no transition consumes it.
+    // No state machine: the parameters are ignored.
     public sealed class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public void SetTrigger(string name) { bools[name] = true; }
-
-        public bool GetBool(string name)
-        {
-            bool v;
-            return bools.TryGetValue(name, out v) && v;
-        }
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
     }
 
-    // Nothing is emitted; isPlaying tells that Play was called while the object was active.
+    // Nothing is emitted.
     public sealed class ParticleSystem : Component
     {
-        bool playing;
-
-        public bool isPlaying { get { return playing; } }
-
         public void Play() { Play(true); }
 
-        public void Play(bool withChildren)
-        {
-            if (gameObject.activeInHierarchy) playing = true;
-            if (withChildren) PlayBelow(transform);
-        }
-
-        static void PlayBelow(Transform t)
-        {
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Transform c = t.GetChild(i);
-                ParticleSystem ps = c.GetComponent<ParticleSystem>();
-                if (ps != null && c.gameObject.activeInHierarchy) ps.playing = true;
-                PlayBelow(c);
-            }
-        }
+        public void Play(bool withChildren) { }
     }
 
     public sealed class Canvas : Behaviour
