@@ -95,10 +95,7 @@ public enum BALL_GRAVITY
 
 public enum BALL_BOUNCE
 {
-    NONE,
-    LOW,
-    NORMAL,
-    HIGH,
+    LOW = 1,
 }
 
 // Balls made at each create interval.
@@ -106,9 +103,6 @@ public enum BALL_CREATE
 {
     ONE,
     ONE_OR_TWO,
-    TWO,
-    ONE_TO_THREE,
-    THREE,
 }
 
 // Chance that a boost fires when its interval comes.
@@ -116,16 +110,12 @@ public enum BOOST_RATE
 {
     LOW,
     MIDDLE,
-    HIGH,
-    ALWAYS,
 }
 
 // Balls made by one boost.
 public enum BOOST_CREATE
 {
     SMALL,
-    MIDDLE,
-    LARGE,
 }
 
 public enum POPUP_TYPE
@@ -344,13 +334,7 @@ public static class CommonConsts
     //---------------------------------------------
     public static float GetBallBounce(BALL_BOUNCE bounce)
     {
-        switch (bounce)
-        {
-            case BALL_BOUNCE.NONE:   return 0.0f;
-            case BALL_BOUNCE.LOW:    return 0.3f;
-            case BALL_BOUNCE.NORMAL: return 0.6f;
-            default:                 return 0.9f;
-        }
+        return 0.3f;
     }
 
     //---------------------------------------------
@@ -360,11 +344,8 @@ public static class CommonConsts
     {
         switch (create)
         {
-            case BALL_CREATE.ONE:          return 1;
-            case BALL_CREATE.ONE_OR_TWO:   return Random.Range(1, 3);
-            case BALL_CREATE.TWO:          return 2;
-            case BALL_CREATE.ONE_TO_THREE: return Random.Range(1, 4);
-            default:                       return 3;
+            case BALL_CREATE.ONE: return 1;
+            default:              return Random.Range(1, 3);
         }
     }
 
@@ -376,10 +357,8 @@ public static class CommonConsts
         int chance;
         switch (rate)
         {
-            case BOOST_RATE.LOW:    chance = 25; break;
-            case BOOST_RATE.MIDDLE: chance = 50; break;
-            case BOOST_RATE.HIGH:   chance = 75; break;
-            default:                chance = 100; break;
+            case BOOST_RATE.LOW: chance = 25; break;
+            default:             chance = 50; break;
         }
 
         if (!force && Random.Range(0, 100) >= chance)
@@ -387,12 +366,7 @@ public static class CommonConsts
             return 0;
         }
 
-        switch (count)
-        {
-            case BOOST_CREATE.SMALL:  return Random.Range(2, 4);
-            case BOOST_CREATE.MIDDLE: return Random.Range(3, 6);
-            default:                  return Random.Range(5, 9);
-        }
+        return Random.Range(2, 4);
     }
 
     //---------------------------------------------

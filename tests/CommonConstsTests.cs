@@ -109,16 +109,13 @@ public class CommonConstsTests
         }
     }
 
-    [Theory]
-    [InlineData(BOOST_RATE.LOW, BOOST_CREATE.SMALL)]
-    [InlineData(BOOST_RATE.HIGH, BOOST_CREATE.LARGE)]
-    public void BoostFiresWhenForcedAndOtherwiseOnlySometimes(BOOST_RATE rate, BOOST_CREATE count)
+    [Fact]
+    public void BoostFiresWhenForcedAndOtherwiseOnlySometimes()
     {
-        Assert.All(Draw(200, () => CommonConsts.GetBoostIsFire(rate, count, true)), n => Assert.True(n > 1));
-        List<int> rolled = Draw(400, () => CommonConsts.GetBoostIsFire(rate, count, false));
+        Assert.All(Draw(200, () => CommonConsts.GetBoostIsFire(BOOST_RATE.LOW, BOOST_CREATE.SMALL, true)), n => Assert.True(n > 1));
+        List<int> rolled = Draw(400, () => CommonConsts.GetBoostIsFire(BOOST_RATE.LOW, BOOST_CREATE.SMALL, false));
         Assert.Contains(0, rolled);
         Assert.Contains(rolled, n => n > 1);
-        Assert.All(Draw(200, () => CommonConsts.GetBoostIsFire(BOOST_RATE.ALWAYS, count, false)), n => Assert.True(n > 1));
     }
 
     [Fact]
