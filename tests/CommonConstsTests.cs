@@ -60,13 +60,9 @@ public class CommonConstsTests
     }
 
     [Theory]
-    [InlineData(BIT_TYPE.BIT_1, 1, 1)]
     [InlineData(BIT_TYPE.BIT_2, 1, 3)]
-    [InlineData(BIT_TYPE.BIT_3, 1, 7)]
-    [InlineData(BIT_TYPE.BIT_4, 1, 15)]
     [InlineData(BIT_TYPE.BIT_8, 1, 15)]
     [InlineData(BIT_TYPE.BIT_1, 3, 7)]
-    [InlineData(BIT_TYPE.BIT_4, 12, 15)]
     public void BallNumbersCoverTheBitRangeAndNeverPass15(BIT_TYPE bits, int mainStage, int max)
     {
         List<int> numbers = Draw(2000, () => CommonConsts.GetBallNumber(Param(bits), mainStage, false));

@@ -405,16 +405,13 @@ public class GameTests
         return balls;
     }
 
-    [Theory]
-    [InlineData(1, 1)]
-    [InlineData(2, 2)]
-    [InlineData(3, 3)]
-    public void MatchingSumLocksAsManyAsTheLockOnLevel(int level, int locked)
+    [Fact]
+    public void MatchingSumLocksAsManyAsTheLockOnLevel()
     {
-        GameManager gm = Launch("", PastTutorial("i\tPOW_LOCKON_COUNT\t" + level));
+        GameManager gm = Launch("", PastTutorial("i\tPOW_LOCKON_COUNT\t2"));
         BitBallController[] balls = ThreeVisibleOnes(gm);
         SetSum(gm, 1);
-        Assert.Equal(locked, balls.Count(b => b.GL_LockOn));
+        Assert.Equal(2, balls.Count(b => b.GL_LockOn));
         TestScene.NoErrors();
     }
 

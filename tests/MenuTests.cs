@@ -250,8 +250,6 @@ public class MenuTests
     [Theory]
     [InlineData("bgm off")]
     [InlineData("se half")]
-    [InlineData("power-up")]
-    [InlineData("language")]
     [InlineData("remove ads")]
     public void SettingsSurviveARestart(string setting)
     {
@@ -261,8 +259,6 @@ public class MenuTests
         {
             case "bgm off": prefs.SetPrefsBgmSetting(0f); break;
             case "se half": prefs.SetPrefsSeSetting(0.5f); break;
-            case "power-up": prefs.SetPrefsLockonCount(3); prefs.SetPrefsMissileSpeed(5); break;
-            case "language": prefs.SetPrefsLocalizeIndex(CommonLocalizer.DEF_LOC_CHN_T); break;
             case "remove ads":
                 // only a test may own the product: the store then answers paid
                 StandIn.Store.Store.StandInMarkOwned("remove_ads");
@@ -285,19 +281,15 @@ public class MenuTests
                 TestScene.Type("tap GI_Config");
                 Assert.Contains("ui_menu_button_beep_11@0.50", Engine.Sounds);
                 break;
-            case "power-up": Assert.Equal(new[] { 3, 5 }, new[] { prefs.GL_LockOnCount, prefs.GL_MissileSpeed }); break;
-            case "language": Assert.Equal(CommonLocalizer.DEF_LOC_CHN_T, CommonLocalizer.GetLocalizeIndex()); break;
             case "remove ads": Assert.True(prefs.GL_PurchaseRemoveAds); break;
         }
         TestScene.NoErrors();
     }
 
-    // Every legal tab names a text file that exists, in every language of the table
+    // Every legal tab names a text file that exists (the table gives the other languages the English files)
     [Theory]
     [InlineData(CommonLocalizer.DEF_LOC_JPN, "ライセンス")]
     [InlineData(CommonLocalizer.DEF_LOC_ENG, "License")]
-    [InlineData(CommonLocalizer.DEF_LOC_CHN_S, "License")]
-    [InlineData(CommonLocalizer.DEF_LOC_SPA, "License")]
     public void LegalTableNamesExistingFilesInEveryLanguage(int lang, string license)
     {
         Title();

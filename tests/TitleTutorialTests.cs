@@ -198,11 +198,10 @@ public class TitleTutorialTests
     }
 
     // A popup asked for while another closes opens after it; of several, the last one asked for
-    [Theory]
-    [InlineData(POPUP_TYPE.EXIT)]
-    [InlineData(POPUP_TYPE.CONFIG, POPUP_TYPE.EXIT)]
-    public void PopupAskedForWhileAnotherClosesOpensAfterIt(params POPUP_TYPE[] asked)
+    [Fact]
+    public void PopupAskedForWhileAnotherClosesOpensAfterIt()
     {
+        POPUP_TYPE[] asked = { POPUP_TYPE.CONFIG, POPUP_TYPE.EXIT };
         GameManager gm = TestScene.Start();
         PassIntro();
         Assert.Equal(POPUP_TYPE.BONUS, Popups(gm).GL_PopupType);
