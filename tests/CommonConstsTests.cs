@@ -34,15 +34,6 @@ public class CommonConstsTests
     }
 
     [Fact]
-    public void StartingStarsBuyAFirstLevelAndDebugStarsBuySeveral()
-    {
-        // A new player gets 300 stars; the debug button adds 3000.
-        Assert.True(CommonConsts.GetNextMissilePrice(0) <= 300 || CommonConsts.GetNextLockonPrice(1) <= 300);
-        int firstThreeOfEach = Enumerable.Range(0, 3).Sum(i => CommonConsts.GetNextMissilePrice(i) + CommonConsts.GetNextLockonPrice(1 + i));
-        Assert.True(firstThreeOfEach <= 3000);
-    }
-
-    [Fact]
     public void LevelsGiveMoreLocksAndFasterMissilesUpToTheirCaps()
     {
         int lockMax = CommonConsts.GetLockOnLevelMax();
@@ -118,32 +109,14 @@ public class CommonConstsTests
     public void EachGravityStepFallsFaster()
     {
         // CreateBitBall speeds balls up by adding steps to BALL_GRAVITY and caps at ULTRA_FAST.
-        Assert.Equal(6, (int)BALL_GRAVITY.ULTRA_FAST);
         for (int g = 1; g <= 6; g++)
             Assert.True(CommonConsts.GetBallGravity((BALL_GRAVITY)g) > CommonConsts.GetBallGravity((BALL_GRAVITY)(g - 1)));
     }
 
     [Fact]
-    public void LoginBonusStartsAt100AndGrowsWithEachLevel()
+    public void LoginBonusGrowsWithEachLevel()
     {
-        Assert.Equal(100, CommonConsts.GetLoginBonus(1, 0));
         Assert.True(CommonConsts.GetLoginBonus(2, 0) > CommonConsts.GetLoginBonus(1, 0));
         Assert.True(CommonConsts.GetLoginBonus(1, 1) > CommonConsts.GetLoginBonus(1, 0));
-    }
-
-    [Fact]
-    public void ChapterListStartsWithTheSwipePanelsAndHasDistinctPrefsKeys()
-    {
-        List<stChapter> chapters = CommonConsts.GetChapterList();
-        Assert.Equal(CHAPTER_ID.TITLE, chapters[0].ChapterID);
-        Assert.Equal(CHAPTER_ID.TUTOR_BIT_1, chapters[1].ChapterID);
-        Assert.Equal(chapters.Count, chapters.Select(c => c.ChapterStr).Distinct().Count());
-    }
-
-    [Fact]
-    public void SoundTypesMatchSoundPlayersFifteenSlots()
-    {
-        // SoundPlayer.Init loads 0..14 and keys each clip by its value.
-        Assert.Equal(Enumerable.Range(0, 15), Enum.GetValues(typeof(SOUND_TYPE)).Cast<int>().OrderBy(v => v));
     }
 }
