@@ -267,6 +267,25 @@ public class GameTests
         TestScene.NoErrors();
     }
 
+    // A skipped ad grants no continue: the game-over popup stays, with the ad button to try again
+    [Fact]
+    public void SkippedContinueAdGrantsNoContinue()
+    {
+        GameManager gm = Launch();
+        TestScene.Type("tap GI_PlayButton");
+        WaitForGameOver(gm);
+        TestScene.Type("wait 1.5");
+        UnityEngine.Advertisements.Advertisement.StandInResult = UnityEngine.Advertisements.ShowResult.Skipped;
+        TestScene.Type("tap GI_MovieButton", "wait 0.3");
+        Assert.Contains("ADJUST_TOKEN_ADS_CONTINUE", Engine.Events);
+        Assert.Contains("popup:", TestScene.Show());
+        Assert.False(Active("GI_TapForeDisabler"));
+        Assert.True(Active("GI_MovieButton"));
+        Assert.False(gm.GI_BitRobo.activeSelf);
+        Assert.Equal(0, gm.GL_ContinueCount);
+        TestScene.NoErrors();
+    }
+
     [Fact]
     public void WithRemoveAdsOwnedContinueNeedsNoAd()
     {
