@@ -1872,13 +1872,11 @@ public class GameManager : SceneBase
         // より近い対象があったか
         for (int i = 0; i < GL_Balls.Count; i++)
         {
-            // The checks on target repeat the early return above, so only the distance comparison
-            // decides. Any nearer matching ball, locked or not, blocks this auto lock.
             if ((GL_Balls[i] != target) &&
                 (GL_Balls[i].gameObject.activeSelf == true) &&
                 (GL_Balls[i].GL_BallNumber == GL_BitPanel.GL_Sum) &&
-                (target.GL_LockOn == false) &&
-                (target.GL_Visible == true))
+                (GL_Balls[i].GL_LockOn == false) &&
+                (GL_Balls[i].GL_Visible == true))
             {
                 // 近い方が存在していた
                 if (GL_Balls[i].GL_Distance < target.GL_Distance) return;

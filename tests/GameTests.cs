@@ -418,6 +418,21 @@ public class GameTests
         TestScene.NoErrors();
     }
 
+    // A ball that comes to match is locked while a slot is free, behind a nearer locked one
+    [Fact]
+    public void NewlyMatchingBallIsLockedBehindANearerLockedOne()
+    {
+        GameManager gm = Launch("", PastTutorial("i\tPOW_LOCKON_COUNT\t3"));
+        BitBallController[] balls = ThreeVisibleOnes(gm);
+        balls[1].GL_BallNumber = 2;
+        SetSum(gm, 1);
+        balls[1].transform.position = balls[0].transform.position + Vector3.up;
+        balls[1].GL_BallNumber = 1;
+        TestScene.Type("wait 0.02");
+        Assert.True(balls[1].GL_LockOn);
+        TestScene.NoErrors();
+    }
+
     // Points by bit type; hexa (number above 9) doubles, stealth doubles, both triple; a
     // continue clear scores nothing but still counts
     [Theory]
