@@ -639,6 +639,7 @@ public class GameManager : SceneBase
                 }
                 else
                 {
+                    if ((PV_PopupMan.GL_PopupType == POPUP_TYPE.WARN_HEXA) || (PV_PopupMan.GL_PopupType == POPUP_TYPE.WARN_STEALTH)) SetNormalTimeScale();
                     PV_PopupMan.ClosePanel();
                 }
             }

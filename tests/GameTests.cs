@@ -185,6 +185,21 @@ public class GameTests
         TestScene.NoErrors();
     }
 
+    // The back key closes a warning popup and play goes on
+    [Fact]
+    public void BackKeyClosesAWarningPopupAndRestoresGameTime()
+    {
+        GameManager gm = Launch("STAGE_HEXA=1 STAGE_STEALTH=9");
+        TestScene.Type("tap GI_PlayButton");
+        AdvanceTo(gm, 1, (int)PATH_INDEX.STAGE_03);
+        TestScene.Type("wait 2");
+        Assert.Contains("popup: WARN_HEXA", TestScene.Show());
+        TestScene.Type("key escape", "wait 0.5");
+        Assert.DoesNotContain("popup:", TestScene.Show());
+        Assert.Equal(1f, Time.timeScale);
+        TestScene.NoErrors();
+    }
+
     //------------------------------------------------
     // Job 7: game over
     //------------------------------------------------
