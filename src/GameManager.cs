@@ -2173,7 +2173,7 @@ public class GameManager : SceneBase
         GL_BallDestroyCount++;
 
         // チュートリアルの撃破条件を満たしたかどうか
-        if (GL_ChapterParam.ClearCount > 0)
+        if ((GL_ChapterParam.ClearCount > 0) && (PV_IsGameOver == false))
         {
             if (GL_BallDestroyCount >= GL_ChapterParam.ClearCount)
             {

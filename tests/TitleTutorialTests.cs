@@ -155,6 +155,24 @@ public class TitleTutorialTests
         TestScene.NoErrors();
     }
 
+    // Balls that reach the floor after the robot is lost do not clear the chapter
+    [Fact]
+    public void LosingInTheTutorialLeavesTheChapterWhereItWas()
+    {
+        GameManager gm = TestScene.Start();
+        PassIntro();
+        TestScene.Type("tap GI_AcceptButton", "wait 0.5", "tap GI_PlayButton", "wait 2", "tap GI_HowToPanel/GI_CloseButton");
+        for (int i = 0; i < 40 && Balls().Count == 0; i++) TestScene.Type("wait 0.25");
+        Balls()[0].transform.position = gm.GI_BitRobo.transform.position;
+        TestScene.Type("wait 0.1");
+        Assert.False(gm.GI_BitRobo.activeSelf);
+        gm.GL_BallDestroyCount = gm.GL_ChapterParam.ClearCount - 1;
+        TestScene.Type("wait 5");
+        Assert.Equal(POPUP_TYPE.GAME_OVER, Popups(gm).GL_PopupType);
+        Assert.Equal(CHAPTER_ID.TUTOR_BIT_2, gm.GL_Prefs.GL_CurrentChapter);
+        TestScene.NoErrors();
+    }
+
     // On a later day the bonus is GetLoginBonus of the levels, and none once both are at the top
     [Theory]
     [InlineData(3, 2, true)]
