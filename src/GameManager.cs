@@ -639,6 +639,7 @@ public class GameManager : SceneBase
                 }
                 else
                 {
+                    if ((PV_PopupMan.GL_PopupType == POPUP_TYPE.WARN_HEXA) || (PV_PopupMan.GL_PopupType == POPUP_TYPE.WARN_STEALTH)) SetNormalTimeScale();
                     PV_PopupMan.ClosePanel();
                 }
             }
@@ -1872,13 +1873,11 @@ public class GameManager : SceneBase
         // より近い対象があったか
         for (int i = 0; i < GL_Balls.Count; i++)
         {
-            // The checks on target repeat the early return above, so only the distance comparison
-            // decides. Any nearer matching ball, locked or not, blocks this auto lock.
             if ((GL_Balls[i] != target) &&
                 (GL_Balls[i].gameObject.activeSelf == true) &&
                 (GL_Balls[i].GL_BallNumber == GL_BitPanel.GL_Sum) &&
-                (target.GL_LockOn == false) &&
-                (target.GL_Visible == true))
+                (GL_Balls[i].GL_LockOn == false) &&
+                (GL_Balls[i].GL_Visible == true))
             {
                 // 近い方が存在していた
                 if (GL_Balls[i].GL_Distance < target.GL_Distance) return;
@@ -2174,7 +2173,7 @@ public class GameManager : SceneBase
         GL_BallDestroyCount++;
 
         // チュートリアルの撃破条件を満たしたかどうか
-        if (GL_ChapterParam.ClearCount > 0)
+        if ((GL_ChapterParam.ClearCount > 0) && (PV_IsGameOver == false))
         {
             if (GL_BallDestroyCount >= GL_ChapterParam.ClearCount)
             {

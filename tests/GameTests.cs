@@ -185,6 +185,21 @@ public class GameTests
         TestScene.NoErrors();
     }
 
+    // The back key closes a warning popup and play goes on
+    [Fact]
+    public void BackKeyClosesAWarningPopupAndRestoresGameTime()
+    {
+        GameManager gm = Launch("STAGE_HEXA=1 STAGE_STEALTH=9");
+        TestScene.Type("tap GI_PlayButton");
+        AdvanceTo(gm, 1, (int)PATH_INDEX.STAGE_03);
+        TestScene.Type("wait 2");
+        Assert.Contains("popup: WARN_HEXA", TestScene.Show());
+        TestScene.Type("key escape", "wait 0.5");
+        Assert.DoesNotContain("popup:", TestScene.Show());
+        Assert.Equal(1f, Time.timeScale);
+        TestScene.NoErrors();
+    }
+
     //------------------------------------------------
     // Job 7: game over
     //------------------------------------------------
@@ -431,6 +446,21 @@ public class GameTests
         BitBallController[] balls = ThreeVisibleOnes(gm);
         SetSum(gm, 1);
         Assert.Equal(2, balls.Count(b => b.GL_LockOn));
+        TestScene.NoErrors();
+    }
+
+    // A ball that comes to match is locked while a slot is free, behind a nearer locked one
+    [Fact]
+    public void NewlyMatchingBallIsLockedBehindANearerLockedOne()
+    {
+        GameManager gm = Launch("", PastTutorial("i\tPOW_LOCKON_COUNT\t3"));
+        BitBallController[] balls = ThreeVisibleOnes(gm);
+        balls[1].GL_BallNumber = 2;
+        SetSum(gm, 1);
+        balls[1].transform.position = balls[0].transform.position + Vector3.up;
+        balls[1].GL_BallNumber = 1;
+        TestScene.Type("wait 0.02");
+        Assert.True(balls[1].GL_LockOn);
         TestScene.NoErrors();
     }
 
