@@ -261,8 +261,7 @@ public class BitBallController : MonoBehaviour
 
         gameObject.SetActive(true);
         GI_ContentTop.SetActive(true);
-        // The shadow starts hidden on every init. Nothing shown here turns it back on.
-        GI_Shadow.SetActive(false);
+        GI_Shadow.SetActive(true);
         GI_ContentTop.transform.localPosition = gameObject.transform.localPosition;
         GI_Shadow.transform.localPosition = gameObject.transform.localPosition + PV_ShadowPos;
         // GL_Scale is set by InitBallType. The ball grows to its size over

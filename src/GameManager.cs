@@ -1036,12 +1036,12 @@ public class GameManager : SceneBase
 
         yield return new WaitForSeconds(0.5f);
 
-        // Stage parameters are reloaded only on a fresh run. After a continue, the current stage's
-        // parameters stay as they were.
+        // Stage parameters are reloaded only on a fresh run, from the test stage in test mode. After
+        // a continue, the current stage's parameters stay as they were.
         if ((GL_ChapterParam.Type == CHAPTER_TYPE.GAME) && (GL_ContinueCount == 0))
         {
             // ステージ設定更新
-            PV_StageMan.UpdateStageParameter(GL_StageNumber - 1);
+            PV_StageMan.UpdateStageParameter(GI_TestMode ? (int)GI_TestParam.StageNumber - 2 : GL_StageNumber - 1);
             GL_ChapterParam.BitVisible = PV_IsBitVisible;
             GL_ChapterParam.HexaMode = GL_IsHexaMode;
         }
@@ -1066,8 +1066,7 @@ public class GameManager : SceneBase
         int boost_cnt = 0;
         int boost_lim = 0;
         int count = 0;
-        // destroy_num is read once here for the whole run and only refreshed when a bonus stage
-        // ends, so ordinary stage advances keep the threshold from the stage the loop started in.
+        // destroy_num is read again at every stage advance, for the new sub-stage.
         int destroy_num = GetDestroyCount();
         for (; ; )
         {
@@ -1127,6 +1126,7 @@ public class GameManager : SceneBase
                         }
                         Physics2D.gravity = new Vector2(0, PV_WorldGravity);
                     }
+                    destroy_num = GetDestroyCount();
 
                     // ステージ番号
                     int stageNum;
@@ -1295,7 +1295,7 @@ public class GameManager : SceneBase
                     if (boost_cnt >= GL_ChapterParam.BoostInterval || force_flg == true)
                     {
                         int boost;
-                        count = boost =
+                        boost =
                             CommonConsts.GetBoostIsFire(GL_ChapterParam.BoostRate, GL_ChapterParam.BoostCount, force_flg);
                         if (boost > 0)
                         {

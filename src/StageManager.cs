@@ -373,10 +373,10 @@ public class StageManager : MonoBehaviour
         Color col_ball = Color.white;
 
         int main_stage = mainstage;
-        // Stages 10 and up wrap by ten, so cases 10 and 11 are never reached; 12 wraps to 2 and
-        // shows blue. A negative stage falls to light blue.
-        if (main_stage >= 10)
-            main_stage = main_stage % 10;
+        // Stages 12 and up wrap by twelve, so 12 shows blue again. A negative stage falls to light
+        // blue.
+        if (main_stage >= 12)
+            main_stage = main_stage % 12;
 
         switch (main_stage)
         {

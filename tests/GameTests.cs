@@ -122,6 +122,7 @@ public class GameTests
         Assert.NotNull(balloon);
         Assert.True(gm.GI_TotalStar > stars);
         Assert.Contains("text GI_StarText: " + gm.GI_TotalStar, screen);
+        Assert.All(gm.GL_Balls.Where(b => b.gameObject.activeSelf), b => Assert.True(b.GI_Shadow.activeSelf));
         // Stage02's parameters (2-bit balls), the create limit raised by the main stage
         Assert.Equal(BIT_TYPE.BIT_2, gm.GL_ChapterParam.BitType);
         Assert.Equal(gm.GI_StageManager.GetComponent<StageManager>().Stage02.CreateLimit + 1, gm.GL_ChapterParam.CreateLimit);
@@ -410,6 +411,8 @@ public class GameTests
         TestScene.Type("tap GI_PlayButton");
         Assert.Equal(3, gm.GL_LockOnMax);
         Assert.Equal(12f, gm.GL_MissileSpeed);
+        TestScene.Type("wait 1");
+        Assert.Equal(BIT_TYPE.BIT_3, gm.GL_ChapterParam.BitType);
         Play(gm, 30, () => gm.GL_TotalScore >= 3);
         gm.GL_BallDestroyCount = 1000;
         SetSum(gm, 15);
@@ -490,14 +493,21 @@ public class GameTests
         TestScene.NoErrors();
     }
 
-    // Stage 1-1 ends after more than 10 kills
+    // Stage 1-1 ends after more than 10 kills, stage 1-2 after more than 12 + 1
     [Theory]
-    [InlineData(10, "STAGE 1-1")]
-    [InlineData(11, "STAGE 1-2")]
-    public void StageAdvancesAfterMoreThanItsDestroyCount(int kills, string banner)
+    [InlineData(1, 10, "STAGE 1-1")]
+    [InlineData(1, 11, "STAGE 1-2")]
+    [InlineData(2, 13, "STAGE 1-2")]
+    [InlineData(2, 14, "STAGE 1-3")]
+    public void StageAdvancesAfterMoreThanItsDestroyCount(int stage, int kills, string banner)
     {
         GameManager gm = Launch();
         TestScene.Type("tap GI_PlayButton", "wait 1");
+        if (stage == 2)
+        {
+            gm.GL_BallDestroyCount = 11;
+            TestScene.Type("wait 0.1");
+        }
         gm.GL_BallDestroyCount = kills;
         TestScene.Type("wait 0.1");
         Assert.Equal(banner, gm.GetStageString());
