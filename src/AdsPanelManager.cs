@@ -135,8 +135,6 @@ public class AdsPanelManager : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         GI_ControlPanel.DOScale(1.0f, 0.5f);
         GI_ControlPanelLeft.DOScale(1.0f, 0.5f);
 
-        PV_IsStop = true;
-
         // ループする
         while (!PV_IsStop)
         {

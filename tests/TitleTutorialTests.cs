@@ -81,6 +81,12 @@ public class TitleTutorialTests
         {
             Assert.True(Program.Find(button).activeInHierarchy, button);
         }
+        // The link buttons take turns, one at a time
+        AdsPanelManager ads = gm.GI_AdsPanel.GetComponent<AdsPanelManager>();
+        Assert.True(ads.GI_LinkTryPointer.gameObject.activeSelf);
+        TestScene.Type("wait 10");
+        Assert.False(ads.GI_LinkTryPointer.gameObject.activeSelf);
+        Assert.True(ads.GI_LinkSlimio.gameObject.activeSelf);
 
         TestScene.Type("tap GI_AcceptButton", "wait 0.5");
         screen = TestScene.Show();
