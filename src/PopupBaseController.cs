@@ -50,7 +50,7 @@ public void InitPanel(SceneBase sceneman, PlayerPrefsManager prefs, PopupManager
 	if (PV_IsInit) {
 		return;
 	}
-	PV_IsInit = false;
+	PV_IsInit = true;
 	InitPanelType();
 	SetPanelContents();
 	// Panels start hidden until OpenPopupPanel is called.
@@ -96,7 +96,11 @@ void OpenPanelAnimation() {
 	panel.rectTransform.localScale = Vector3.zero;
 	panel.rectTransform.DOScale (Vector3.one, DEF_OPEN_DURATION);
 	GL_CanvasGroup.DOFade (1, DEF_OPEN_DURATION).OnComplete(delegate() {
+		OpenCompleteHandler();
 		GL_PopupMan.GI_TapForeDisabler.gameObject.SetActive(false);
+		if ((GL_PopupType == POPUP_TYPE.PAUSE) ||(GL_PopupType == POPUP_TYPE.WARN_STEALTH) ||(GL_PopupType == POPUP_TYPE.WARN_HEXA)) {
+			Time.timeScale = 0;
+		}
 	});
 }
 // 各パネルに個別の追加処理がある場合、
@@ -105,6 +109,7 @@ public virtual void OpenPanelHandler() {
 
 // ポップアップパネルを開くアニメーション（一部の種別は即時表示し、時間を止める）
 void OpenPanelAnimation(POPUP_TYPE type) {
+	OpenPanelHandler();
 	SoundPlayer.PlaySE(SOUND_TYPE.PopupOpen);
 	Image panel = gameObject.GetComponent<Image>();
 	panel.rectTransform.localScale = Vector3.zero;

@@ -24,8 +24,12 @@ public class PopupReviewController : PopupBaseController {
 	//	Behavior
 	//*************************************************************************
 	void TapReviewButton(){
-		// Only the Android link is opened, whatever the platform.
+		// The store link of the platform the game is built for.
+#if UNITY_IOS
+		Application.OpenURL(GI_OpenURL_iOS);
+#else
 		Application.OpenURL(GI_OpenURL_Android);
+#endif
 		// Saves the review time on accept; cancel clears the review count instead.
 		GL_Prefs.SetPrefsReviewDayTime();
 		ClosePopupPanel();
