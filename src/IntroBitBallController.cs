@@ -95,9 +95,7 @@ public class IntroBitBallController : MonoBehaviour {
 			homai = Instantiate(GI_BallDestroyPrefab);
 			homai.transform.SetParent (this.transform.parent);
 			homai.transform.localScale = new Vector3(20, 20, 20);
-			// This sets the local position from the ball's world position. The two only match when
-			// the parent sits at the origin with no scale.
-			homai.transform.localPosition = this.transform.position;
+			homai.transform.position = this.transform.position;
 
 			ShowStar(gman);
 		}

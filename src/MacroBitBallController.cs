@@ -70,13 +70,14 @@ public class MacroBitBallController : MonoBehaviour
 
   void LerpBall(RectTransform ballBackground, Vector3 initialPos)
   {
-      // PV_Rate and PV_Inverse are shared by all balls and stepped once per ball each frame, so
-      // with three balls one trip lasts about a third of PV_duration.
-      if(!PV_Inverse)
+      // PV_Rate and PV_Inverse are shared by all balls, so they are stepped once a frame, with the
+      // first ball.
+      bool _isFirst = (ballBackground == PV_BallBackgroundList[0]);
+      if(_isFirst && !PV_Inverse)
       {
           PV_Rate += Time.deltaTime / PV_duration;
       }
-      else
+      else if(_isFirst)
       {
           PV_Rate -= Time.deltaTime / PV_duration;
       }
@@ -87,7 +88,7 @@ public class MacroBitBallController : MonoBehaviour
       ballBackground.parent.localPosition = Vector3.Lerp(PV_StartPosition, PV_EndPosition, PV_Rate);
 
       // Clamps the rate to 0 or 1 at either end and reverses direction, so Lerp never overshoots.
-      if(PV_Rate <= 0 || PV_Rate >= 1)
+      if(_isFirst && (PV_Rate <= 0 || PV_Rate >= 1))
       {
           PV_Inverse = !PV_Inverse;
 

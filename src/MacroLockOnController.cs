@@ -207,9 +207,6 @@ public class MacroLockOnController : MonoBehaviour
         }
 
         GI_IntroBitPanel.CalcBitSum();
-        // This plays the tap sound, and the loop plays it again right after the call, so each
-        // cycle makes it sound twice.
-        SoundPlayer.PlaySE(SOUND_TYPE.TapBitButton);
     }
 
     private bool CheckDuplicate(int CurrentNum)

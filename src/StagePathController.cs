@@ -33,6 +33,8 @@ public class StagePathController : MonoBehaviour
     private bool PV_IsInit;
     private GameObject PV_MirrorTarget;
     private stPath[] PV_ArrPath;
+    private Sequence PV_MoveSeq;
+    private Sequence PV_MirrorSeq;
 
     ///////////////////////////////
     //作成：初期化
@@ -163,6 +165,10 @@ public class StagePathController : MonoBehaviour
         Vector3 rot_mirror = PV_ArrPath[idx].Rotation;
         rot_mirror.z *= -1;
 
+        // A move still running is stopped, so it cannot finish after this one.
+        if (PV_MoveSeq != null) PV_MoveSeq.Kill();
+        if (PV_MirrorSeq != null) PV_MirrorSeq.Kill();
+
         if (!anime)
         {
             GI_Target.transform.localPosition = PV_ArrPath[idx].Position;
@@ -176,9 +182,7 @@ public class StagePathController : MonoBehaviour
         }
         else
         {
-            // Running tweens are not killed, so a new move issued mid-animation overlaps the old
-            // one.
-            Sequence seq = DOTween.Sequence();
+            Sequence seq = PV_MoveSeq = DOTween.Sequence();
             seq.Append(GI_Target.transform.DOLocalMove(PV_ArrPath[idx].Position, duration, false).SetEase(Ease.OutSine));
             seq.Join(GI_Target.transform.DOLocalRotate(PV_ArrPath[idx].Rotation, duration).SetEase(Ease.OutSine));
             seq.Play();
@@ -186,7 +190,7 @@ public class StagePathController : MonoBehaviour
             if (PV_MirrorTarget == null)
                 return;
 
-            Sequence seq2 = DOTween.Sequence();
+            Sequence seq2 = PV_MirrorSeq = DOTween.Sequence();
             seq2.Append(PV_MirrorTarget.transform.DOLocalMove(pos_mirror, duration, false).SetEase(Ease.OutSine));
             seq2.Join(PV_MirrorTarget.transform.DOLocalRotate(rot_mirror, duration).SetEase(Ease.OutSine));
             seq2.Play();

@@ -42,6 +42,7 @@ public class TutorBinaryController : MonoBehaviour
     bool PV_IsInit;
     List<Sprite> PV_ArrSprite;
     List<Sprite> PV_ArrHexa;
+    Coroutine PV_Animation;
 
     // Use this for initialization
     void Start () {
@@ -157,9 +158,11 @@ public class TutorBinaryController : MonoBehaviour
     public void StartBinaryAnimation()
     {
         Debug.Log("StartBinaryAnimation : START");
-        // Each call starts a separate loop that runs until the GameObject is deactivated or
-        // destroyed.
-        StartCoroutine(BitPanelAnimation());
+        // A loop left from an earlier call (the component disabled and enabled again while its
+        // GameObject stayed active) is stopped first, so only one runs.
+        if (PV_Animation != null)
+            StopCoroutine(PV_Animation);
+        PV_Animation = StartCoroutine(BitPanelAnimation());
     }
 
     IEnumerator BitPanelAnimation()

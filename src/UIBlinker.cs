@@ -24,14 +24,18 @@ public class UIBlinker : MonoBehaviour
         Color         theColor = theImage.color;
         Vector3       theScale = new Vector3(GI_ScaleFrom, GI_ScaleFrom, GI_ScaleFrom);
 
-        theColor.a             = GI_FadeFrom;
+        if ( GI_IsFade )
+            theColor.a         = GI_FadeFrom;
         theImage.color         = theColor;
-        theImage.transform.localScale = theScale;
+        if ( GI_IsScale )
+            theImage.transform.localScale = theScale;
 
         PV_MySequence = DOTween.Sequence();
 
-        PV_MySequence.Append( theImage.DOFade(GI_FadeTo, GI_Duration) );
-        PV_MySequence.Join( theImage.transform.DOScale(GI_ScaleTo, GI_Duration) );
+        if ( GI_IsFade )
+            PV_MySequence.Append( theImage.DOFade(GI_FadeTo, GI_Duration) );
+        if ( GI_IsScale )
+            PV_MySequence.Join( theImage.transform.DOScale(GI_ScaleTo, GI_Duration) );
         PV_MySequence.SetLoops(-1, LoopType.Restart);
     }
     
