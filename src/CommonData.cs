@@ -97,7 +97,7 @@ public static class CommonData
 		// Each key missing from the remote set falls back to its default, so a partial remote
 		// config leaves other values at their base rather than zero.
 		CommonData.GL_SettingAdsScore    = RemoteSettings.GetInt("UNITYADS_SCORE",   CommonConsts.DEF_ADS_SCORE);
-		CommonData.GL_SettingAdsTime     = RemoteSettings.GetFloat("UNITYADS_TIME",  (float)CommonConsts.DEF_ADS_TIME);
+		CommonData.GL_SettingAdsTime     = RemoteSettings.GetFloat("UNITYADS_TIME",  CommonConsts.DEF_ADS_TIME);
 		CommonData.GL_SettingReviewCount = RemoteSettings.GetInt("REVIEW_COUNT",     CommonConsts.DEF_REVIEW_COUNT);
 
 		// Gravity and stage values fall back to the values passed to InitRemoteSetting, not to

@@ -588,7 +588,7 @@ public class GameManager : SceneBase
         PV_BossNumList = new List<int>();
 
         //ビットロボ消滅エフェクト
-        GameObject obj = (GameObject)Instantiate(GI_RoboDestroyPrefab);
+        GameObject obj = Instantiate(GI_RoboDestroyPrefab);
         obj.transform.SetParent(GI_StageTop.transform, true);
         obj.transform.position = GI_BitRobo.transform.position;
         obj.SetActive(false);
@@ -1469,11 +1469,11 @@ public class GameManager : SceneBase
         if (ballobj == null)
         {
             // ボールを作成
-            ballobj = (GameObject)Instantiate(prefab);
+            ballobj = Instantiate(prefab);
             ballobj.transform.SetParent(GI_BitBallTop.transform, false);
 
             // 演出関連を作成
-            GameObject obj = (GameObject)Instantiate(GI_BallDestroyPrefab);
+            GameObject obj = Instantiate(GI_BallDestroyPrefab);
             obj.transform.SetParent(GI_StageTop.transform, false);
             effObj = obj.GetComponent<ParticleSystem>();
         }
@@ -1509,15 +1509,15 @@ public class GameManager : SceneBase
         // and 70% unchanged. The result is capped at ULTRA_FAST.
         if (random_seed < 5)
         {
-            gravity = (BALL_GRAVITY)(gravity + 3);
+            gravity = gravity + 3;
         }
         else if (random_seed < 15)
         {
-            gravity = (BALL_GRAVITY)(gravity + 2);
+            gravity = gravity + 2;
         }
         else if (random_seed < 30)
         {
-            gravity = (BALL_GRAVITY)(gravity + 1);
+            gravity = gravity + 1;
         }
 
         // 上限
@@ -1736,16 +1736,16 @@ public class GameManager : SceneBase
             }
 
             // ボールを作成
-            ballobj = (GameObject)Instantiate(prefabcopy);
+            ballobj = Instantiate(prefabcopy);
             ballobj.transform.SetParent(GI_BitBallTop.transform, false);
 
             // 演出関連を作成
-            GameObject obj = (GameObject)Instantiate(GI_BallDestroyPrefab);
+            GameObject obj = Instantiate(GI_BallDestroyPrefab);
             obj.transform.SetParent(GI_StageTop.transform, false);
             effObj = obj.GetComponent<ParticleSystem>();
 
             // ボス演出関連作成
-            GameObject bossobj = (GameObject)Instantiate(GI_BossDestroyPrefab);
+            GameObject bossobj = Instantiate(GI_BossDestroyPrefab);
             bossobj.transform.SetParent(GI_StageTop.transform, false);
             bossEffObj = bossobj.GetComponent<ParticleSystem>();
 
@@ -1938,13 +1938,13 @@ public class GameManager : SceneBase
     private void CreateLockLine(BitBallController bbcon)
     {
         // ロック線を作成
-        GameObject lineobj = (GameObject)Instantiate(GI_LockOnPrefab);
+        GameObject lineobj = Instantiate(GI_LockOnPrefab);
         LockOnController lockcon = lineobj.GetComponent<LockOnController>();
         lockcon.InitLockonLine(GI_BitRobo, GI_ScopeTop, this);
         lockcon.SetTargetAndStartLock(bbcon);
 
         // ミサイル発射
-        GameObject missileobj = (GameObject)Instantiate(GI_MissilePrefab);
+        GameObject missileobj = Instantiate(GI_MissilePrefab);
         missileobj.transform.SetParent(GI_StageTop.transform, false);
         MissileController missilecon = missileobj.GetComponent<MissileController>();
         missilecon.InitLockonMissile(this, GI_BitRobo);

@@ -164,7 +164,7 @@ public class IntroManager : MonoBehaviour {
       }
     }
 
-    PV_ArrPage[PV_Page].DOLocalMoveX( ( -1 ) * ( int )DEF_PAGE_SCROLL_WIDTH, DEF_SCROLL_DURATION ).SetEase(Ease.OutQuad);
+    PV_ArrPage[PV_Page].DOLocalMoveX( ( -1 ) * DEF_PAGE_SCROLL_WIDTH, DEF_SCROLL_DURATION ).SetEase(Ease.OutQuad);
     PV_Page++;
     PV_ArrPage[PV_Page].gameObject.SetActive( true );
     PV_ArrPage[PV_Page].DOLocalMoveX( 0, DEF_SCROLL_DURATION ).SetEase(Ease.OutQuad).OnComplete(() => {

@@ -60,7 +60,7 @@ public class IntroSpeedIconController : MonoBehaviour {
 	/// </summary>
 	public void StartMissile()
 	{
-		this.PV_MissileParticle = UnityEngine.Object.Instantiate(this.GI_RoboLaserPrefab);
+		this.PV_MissileParticle = Instantiate(this.GI_RoboLaserPrefab);
 		PV_MissileParticle.transform.position = Vector3.zero;
 		PV_MissileHolder = new GameObject ("MissileHolder");
 		PV_MissileParticle.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);

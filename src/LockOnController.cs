@@ -81,7 +81,7 @@ public class LockOnController : MonoBehaviour
 
         // Each lock-on line owns one crosshair, parented under the screen scope so it is
         // positioned in UI space.
-        GameObject cross = Instantiate(GI_CrossHairPrefab) as GameObject;
+        GameObject cross = Instantiate(GI_CrossHairPrefab);
         GL_CrossHair = cross.GetComponent<Image>();
         GL_CrossHair.transform.SetParent(GL_ScopeTop.transform, false);
 

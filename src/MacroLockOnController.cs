@@ -203,7 +203,7 @@ public class MacroLockOnController : MonoBehaviour
             }
 
             // 数値を半分に切り捨てて小数点以下を削除
-            num = (int)Mathf.FloorToInt(num / 2);
+            num = Mathf.FloorToInt(num / 2);
         }
 
         GI_IntroBitPanel.CalcBitSum();

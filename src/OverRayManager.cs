@@ -267,7 +267,7 @@ public class OverRayManager : MonoBehaviour {
 			}
 		}
 		// 該当なし
-		GameObject plus = (GameObject)Instantiate(GI_PointPrefab);
+		GameObject plus = Instantiate(GI_PointPrefab);
 		// Passing false keeps the prefab's local layout rather than its world position.
 		plus.transform.SetParent(GI_PointTop.transform, false);
 		PointController cont = plus.GetComponent <PointController>();
@@ -288,7 +288,7 @@ public class OverRayManager : MonoBehaviour {
 			}
 		}
 		// 該当なし
-		GameObject plus = (GameObject)Instantiate(GI_StarPrefab);
+		GameObject plus = Instantiate(GI_StarPrefab);
 		plus.transform.SetParent(GI_StarTop.transform, false);
 		StarController cont = plus.GetComponent <StarController>();
 		cont.AppearStarBaloon(ball_pos, point, GL_GameMan, false);

@@ -47,7 +47,7 @@ public class StarController : MonoBehaviour {
         // create particle
         if (GL_RoboEffect == null)
         {
-            GameObject effect = Instantiate(particle) as GameObject;
+            GameObject effect = Instantiate(particle);
             GL_RoboEffect = effect.GetComponent<ParticleSystem>();
             effect.SetActive(false);
         }

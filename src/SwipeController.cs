@@ -112,10 +112,10 @@ public class SwipeController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             switch (LS_ChapterList[i].ChapterID)
             {
                 case CHAPTER_ID.TITLE:
-                    objChapter = Instantiate(GI_ChapterIntroPrefab) as GameObject;
+                    objChapter = Instantiate(GI_ChapterIntroPrefab);
                     break;
                 case CHAPTER_ID.TUTOR_BIT_1:
-                    objChapter = Instantiate(GI_ChapterPrefab) as GameObject;
+                    objChapter = Instantiate(GI_ChapterPrefab);
                     break;
                 default:
                     break;
@@ -463,7 +463,7 @@ public class SwipeController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         float nextX = -index * DEF_CHAPTER_SIZE;
 
         // 同じほうこうなら移動しない
-        if (nextX == (float)GI_ScrollTop.transform.localPosition.x)
+        if (nextX == GI_ScrollTop.transform.localPosition.x)
         {
             return;
         }
