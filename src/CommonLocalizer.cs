@@ -145,8 +145,8 @@ public static class CommonLocalizer
 	//-------------------------------------
 	public static string LocalizeCountryName()
 	{
-		CommonLocalizer.Init();
-		return PV_CounryName[CommonLocalizer.PV_Local];
+		Init();
+		return PV_CounryName[PV_Local];
 	}
 
 
@@ -158,7 +158,7 @@ public static class CommonLocalizer
 	{
 		int count = 0;
 
-		CommonLocalizer.Init();
+		Init();
 		// Counts how many pages exist for a category and item pair, which is how callers find the
 		// page range.
 		foreach (stLocalizeText stl in PV_Text)
@@ -209,7 +209,7 @@ public static class CommonLocalizer
 	//-------------------------------------
 	private static string ChoiceTextData(string category, string item, int page, ref string macro)
 	{
-		CommonLocalizer.Init();
+		Init();
 		// Linear scan returning the first match, so a duplicate category, item and page row in the
 		// file hides any later one.
 		foreach (stLocalizeText stl in PV_Text)
@@ -335,7 +335,7 @@ public static class CommonLocalizer
 				break;
 		}
 
-		CommonLocalizer.PV_Local = local;
+		PV_Local = local;
 	}
 
 
@@ -345,7 +345,7 @@ public static class CommonLocalizer
 	//-------------------------------------
 	public static int GetLocalizeIndex()
 	{
-		return CommonLocalizer.PV_Local;
+		return PV_Local;
 	}
 
 
@@ -357,9 +357,9 @@ public static class CommonLocalizer
 	{
 		// After switching, every registered localizer and delegate is refreshed at once so shown
 		// text changes without a scene reload; null entries are skipped, not removed.
-		CommonLocalizer.PV_Local = index;
+		PV_Local = index;
 
-		for (int i = 0; i < CommonLocalizer.PV_ArrLoc.Count; i++)
+		for (int i = 0; i < PV_ArrLoc.Count; i++)
 		{
 			if (PV_ArrLoc[i] != null)
 			{
@@ -367,7 +367,7 @@ public static class CommonLocalizer
 			}
 		}
 
-		for (int i = 0; i < CommonLocalizer.PV_ArrProc.Count; i++)
+		for (int i = 0; i < PV_ArrProc.Count; i++)
 		{
 			if (PV_ArrProc[i] != null)
 			{

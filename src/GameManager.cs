@@ -1294,8 +1294,7 @@ public class GameManager : SceneBase
                     }
                     if (boost_cnt >= GL_ChapterParam.BoostInterval || force_flg == true)
                     {
-                        int boost;
-                        boost =
+                        int boost =
                             CommonConsts.GetBoostIsFire(GL_ChapterParam.BoostRate, GL_ChapterParam.BoostCount, force_flg);
                         if (boost > 0)
                         {
@@ -1340,8 +1339,7 @@ public class GameManager : SceneBase
     {
         // The banner caps the sub-stage at 8, so boss stages read as 8.
         int stagenum = ((GL_StageNumber > 8) ? 8 : GL_StageNumber);
-        string stage = "STAGE " + PV_MainStageNum + "-" + stagenum;
-        return stage;
+        return "STAGE " + PV_MainStageNum + "-" + stagenum;
     }
 
     //! ゲームステージに応じたボール撃墜数を得る
@@ -1366,7 +1364,7 @@ public class GameManager : SceneBase
         // The kill threshold grows with the main stage. Example: sub-stage 5 in main stage 3 needs
         // more than 18 + 3 * 2 = 24 kills.
         num = num + (PV_MainStageNum * add);
-        return (num);
+        return num;
     }
 
     //! ボス警告表示
@@ -1536,7 +1534,7 @@ public class GameManager : SceneBase
         body.velocity = Vector2.zero;
 
         // 初期位置
-        ballobj.transform.localPosition = new Vector3(Random.Range(-2.5f, 2.5f), CommonConsts.GL_VisiblePosY + (Random.Range(1.0f, 4.0f)), 0.0f);
+        ballobj.transform.localPosition = new Vector3(Random.Range(-2.5f, 2.5f), CommonConsts.GL_VisiblePosY + Random.Range(1.0f, 4.0f), 0.0f);
         body.angularVelocity = Random.Range(-30.0f, 30.0f);
 
         float x = Random.Range(1.0f, 4.0f) * 2.0f;
@@ -1578,28 +1576,28 @@ public class GameManager : SceneBase
                 {
                     case BIT_TYPE.BIT_5:
                         total1 = 1;
-                        total2 = UnityEngine.Random.Range(10, 16);
+                        total2 = Random.Range(10, 16);
                         break;
                     case BIT_TYPE.BIT_6:
-                        total1 = UnityEngine.Random.Range(2, 4);
-                        total2 = UnityEngine.Random.Range(10, 16);
+                        total1 = Random.Range(2, 4);
+                        total2 = Random.Range(10, 16);
                         break;
                     case BIT_TYPE.BIT_8:
-                        total1 = UnityEngine.Random.Range(4, 16);
-                        total2 = UnityEngine.Random.Range(0, 16);
+                        total1 = Random.Range(4, 16);
+                        total2 = Random.Range(0, 16);
                         break;
                 }
 
                 // どちらも10未満ならチャレンジ値にする
                 if ((total2 < 10) && (total1 < 10))
                 {
-                    if (UnityEngine.Random.Range(0, 100) > 50)
+                    if (Random.Range(0, 100) > 50)
                     {
-                        total1 = UnityEngine.Random.Range(10, 16);
+                        total1 = Random.Range(10, 16);
                     }
                     else
                     {
-                        total2 = UnityEngine.Random.Range(10, 16);
+                        total2 = Random.Range(10, 16);
                     }
                 }
 
@@ -1679,7 +1677,7 @@ public class GameManager : SceneBase
                         // popnum ever reached the number of free bits in the range, this inner
                         // loop could not finish, so popnum must stay below bitmax minus the bits
                         // already set.
-                        bit = UnityEngine.Random.Range(highnum ? 1 : 0, bitmax);
+                        bit = Random.Range(highnum ? 1 : 0, bitmax);
                         if ((balltype & (1 << bit)) != 0) continue;
                         break;
                     }
@@ -1689,7 +1687,7 @@ public class GameManager : SceneBase
 
                 if (highnum == true)
                 {
-                    int highnumchance = UnityEngine.Random.Range(0, 100);
+                    int highnumchance = Random.Range(0, 100);
                     if (highnumchance > 50)
                     {
                         balltype |= (1 << 0);
@@ -1756,7 +1754,7 @@ public class GameManager : SceneBase
 
         float x = Random.Range(0.5f, 2.2f);
         if (Random.Range(0, 100) > 50) x *= -1;
-        ballobj.transform.localPosition = new Vector3(x, CommonConsts.GL_VisiblePosY + (0.5f), 0.0f);
+        ballobj.transform.localPosition = new Vector3(x, CommonConsts.GL_VisiblePosY + 0.5f, 0.0f);
 
         // ボス重力は下げる
         Rigidbody2D body = ballobj.GetComponent<Rigidbody2D>();

@@ -91,11 +91,10 @@ public class IntroBitBallController : MonoBehaviour {
 
 			// The burst effect is parented to the ball's parent, so it survives the ball being
 			// hidden.
-			GameObject homai = null;
-			homai = Instantiate(GI_BallDestroyPrefab);
-			homai.transform.SetParent (this.transform.parent);
-			homai.transform.localScale = new Vector3(20, 20, 20);
-			homai.transform.position = this.transform.position;
+			GameObject burst = Instantiate(GI_BallDestroyPrefab);
+			burst.transform.SetParent (this.transform.parent);
+			burst.transform.localScale = new Vector3(20, 20, 20);
+			burst.transform.position = this.transform.position;
 
 			ShowStar(gman);
 		}

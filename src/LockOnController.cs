@@ -121,14 +121,13 @@ public class LockOnController : MonoBehaviour
         // Crosshair size follows ball type and chapter scale. Example: BIT_3 at stage scale 2.0
         // gives 3.0, so the blink runs from 4.5 down to 3.0.
         float scale = GL_GameMan.GL_ChapterParam.StageScale;
-        float info_scale;
         float stage_scale = default_scale * scale;
         // The blink starts 1.5 times larger and shrinks to the stage size.
-        info_scale = stage_scale * 1.5f;
+        float from_scale = stage_scale * 1.5f;
 
-        GL_CrossHair.transform.localScale = new Vector3(info_scale, info_scale, info_scale);
+        GL_CrossHair.transform.localScale = new Vector3(from_scale, from_scale, from_scale);
         UIBlinker blink = GL_CrossHair.GetComponent<UIBlinker>();
-        blink.GI_ScaleFrom = info_scale;
+        blink.GI_ScaleFrom = from_scale;
         blink.GI_ScaleTo = stage_scale;
         blink.StartBlink();
     }

@@ -23,10 +23,9 @@ public class PointController : MonoBehaviour {
 		GI_PointText.text = point.ToString ();
 		// The world position of the ball is turned into screen pixels with the main camera,
 		// because the balloon lives on a screen-space overlay.
-		Vector3 temp = Vector3.zero, screenpos = RectTransformUtility.WorldToScreenPoint (Camera.main, ball_pos);
+		Vector3 screenpos = RectTransformUtility.WorldToScreenPoint (Camera.main, ball_pos);
 		GetComponent <RectTransform>().position = screenpos;
-		temp = screenpos;
-		StartCoroutine(StartPointAnimation(temp));
+		StartCoroutine(StartPointAnimation(screenpos));
 	}
 
 	IEnumerator StartPointAnimation(Vector3 point_pos) {

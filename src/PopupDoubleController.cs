@@ -19,7 +19,7 @@ public class PopupDoubleController : PopupBaseController {
         GI_CloseButton.onClick.AddListener( TapCloseButton );
 
         PV_AdsCon = GI_DoubleButton.GetComponent<UnityAdsButtonController>();
-        PV_AdsCon.InitMovieButton( new Delegater( TapDoubleButton ), new Delegater( FinishMovieHandler ), new Delegater( FailedMovieHandler ), new Delegater( FailedMovieHandler ) );
+        PV_AdsCon.InitMovieButton( TapDoubleButton, FinishMovieHandler, FailedMovieHandler, FailedMovieHandler );
     }
 
     public void TapCloseButton() {

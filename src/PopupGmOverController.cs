@@ -35,7 +35,7 @@ public class PopupGmOverController : PopupBaseController {
         GI_PowerupButton.onClick.AddListener(TapPowerUpButton);
 
         PV_AdsCon = GI_MovieButton.GetComponent<UnityAdsButtonController>();
-        PV_AdsCon.InitMovieButton( new Delegater(TapMovieButton), new Delegater(FinishMovieHandler), new Delegater(FailedMovieHandler), new Delegater(FailedMovieHandler));
+        PV_AdsCon.InitMovieButton( TapMovieButton, FinishMovieHandler, FailedMovieHandler, FailedMovieHandler );
 
         // Game over opens one second after being requested, so the end of play can be seen first.
         GL_IsOpenDelay = true;
@@ -78,8 +78,7 @@ public class PopupGmOverController : PopupBaseController {
             GI_GameMan.GI_RankingManager.ReportScore( totalScore );
             GI_GameMan.GI_RankingManager.UpdateRank();
         } else {
-            string rank = GI_GameMan.GI_RankingManager.GetRank( totalScore );
-            GI_RankText.text = rank;
+            GI_RankText.text = GI_GameMan.GI_RankingManager.GetRank( totalScore );
         }
         GI_TitleBest.gameObject.SetActive( true );
         GI_TitleRank.gameObject.SetActive( false );

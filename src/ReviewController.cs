@@ -13,13 +13,13 @@ public static class ReviewController
 
 	public static void init()
 	{
-		if (ReviewController.PV_IsInit)
+		if (PV_IsInit)
 		{
 			return;
 		}
-		ReviewController.PV_IsInit = true;
+		PV_IsInit = true;
 
-		ReviewController.GL_Is_iOSNative = false;
+		GL_Is_iOSNative = false;
 	}
 
 
@@ -27,7 +27,7 @@ public static class ReviewController
 	public static bool GetReviewStatus()
 	{
 		init();
-		return ReviewController.GL_Is_iOSNative;
+		return GL_Is_iOSNative;
 	}
 
 

@@ -154,11 +154,9 @@ public static class SoundPlayer
 	{
 		// Resources.Load returns null for a missing path, so the entry is still added with a null
 		// clip.
-		AudioClip	obj	= (AudioClip)Resources.Load( name );
+		AudioClip	clip	= (AudioClip)Resources.Load( name );
 
-		AudioClipInfo	clipinfo	= new AudioClipInfo( name, stype.ToString( "d" ), obj );
-
-		return	clipinfo;
+		return	new AudioClipInfo( name, stype.ToString( "d" ), clip );
 	}
 
 	/// 音声:ON/OFF

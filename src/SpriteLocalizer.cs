@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-[RequireComponent(typeof(UnityEngine.UI.Image))]
+[RequireComponent(typeof(Image))]
 
 public class SpriteLocalizer : MonoBehaviour
 {

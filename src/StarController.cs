@@ -53,14 +53,11 @@ public class StarController : MonoBehaviour {
         }
         
         // 槍口演出
-        Vector3 screen_pos  = Vector3.zero;
-        
         if(!PV_IsIntro){
             Vector3 target      = RectTransformUtility.WorldToScreenPoint(Camera.main, ball_pos);
             GetComponent<RectTransform>().position = target;
-            screen_pos              = target;
             // Raised by GI_StarOffsetY above the projected point.
-            GetComponent<RectTransform>().position = new Vector3(screen_pos.x, screen_pos.y + GI_StarOffsetY, screen_pos.z);
+            GetComponent<RectTransform>().position = new Vector3(target.x, target.y + GI_StarOffsetY, target.z);
         }else{
             GetComponent<RectTransform>().position = ball_pos;
         }

@@ -172,8 +172,7 @@ public class TextLocalizer : MonoBehaviour
 	public void setTextString()
 	{
 		Text uiText = GetComponent<Text>();
-		string text	= CommonLocalizer.GetText(GI_Category, GI_Item, GI_Page);
-		uiText.text = text;
+		uiText.text = CommonLocalizer.GetText(GI_Category, GI_Item, GI_Page);
 	}
     
 	//---------------------------------

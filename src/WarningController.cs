@@ -40,7 +40,6 @@ public class WarningController : MonoBehaviour
         theText.DOFade(0f, DEF_CLOSE_DURATION).OnComplete( () => 
         {
             this.gameObject.SetActive(false);
-            return;
         });     
     }
 }
