@@ -262,7 +262,7 @@ public static class CommonLocalizer
 		{
 			// Rows whose first column is "#" or empty are skipped; every other row must have at
 			// least four columns or indexing below throws.
-			string header = arr[0];
+			string header = arr[DEF_INDEX_CATEGORY];
 			if (header.Equals(DEF_COMMENT_LINE))
 			{
 				continue;
@@ -274,19 +274,19 @@ public static class CommonLocalizer
 
 			stLocalizeText stl = new stLocalizeText();
 
-			stl.Category = arr[0];
-			stl.Item = arr[1];
-			stl.MacroID = arr[3];
+			stl.Category = arr[DEF_INDEX_CATEGORY];
+			stl.Item = arr[DEF_INDEX_ITEM];
+			stl.MacroID = arr[DEF_INDEX_MACRO];
 
 			// An empty page column means page 0, which is the page GetText uses when none is
 			// given.
-			if (arr[2].Equals(string.Empty))
+			if (arr[DEF_INDEX_PAGE].Equals(string.Empty))
 			{
 				stl.Page = 0;
 			}
 			else
 			{
-				stl.Page = int.Parse(arr[2]);
+				stl.Page = int.Parse(arr[DEF_INDEX_PAGE]);
 			}
 
 			List<string> speaks = new List<string>();

@@ -1519,7 +1519,7 @@ public class GameManager : SceneBase
         }
 
         // 上限
-        if ((int)gravity >= 6)
+        if (gravity >= BALL_GRAVITY.ULTRA_FAST)
         {
             gravity = BALL_GRAVITY.ULTRA_FAST;
         }
@@ -2223,22 +2223,20 @@ public class GameManager : SceneBase
         int chapter = (int)GL_Prefs.GL_CurrentChapter;
 
         chapter++;
-        // The chapter is stored only while the next one is 6 or less. Chapters 3 and 4 open their
-        // how-to pages. Any other value ends the tutorial and moves the chapter to GAME.
-        if (chapter <= 6)
+        // The chapter is stored only while the next one is GAME or before. Chapters 3 and 4 open
+        // their how-to pages. Any other value ends the tutorial and moves the chapter to GAME.
+        if (chapter <= (int)CHAPTER_ID.GAME)
         {
             GL_Prefs.SetPrefsCurrentChapter((CHAPTER_ID)chapter);
         }
 
         switch (chapter)
         {
-            // TUTOR_BIT3
-            case 3:
+            case (int)CHAPTER_ID.TUTOR_BIT_3:
                 GI_PopupHowTo.GL_Type = HOWTO_TYPE.BIT_3;
                 PV_PopupMan.OpenPanel(POPUP_TYPE.HOW_TO);
                 break;
-            // TUTOR_BIT4
-            case 4:
+            case (int)CHAPTER_ID.TUTOR_BIT_4:
                 GI_PopupHowTo.GL_Type = HOWTO_TYPE.BIT_4;
                 PV_PopupMan.OpenPanel(POPUP_TYPE.HOW_TO);
                 break;

@@ -113,19 +113,19 @@ public class PopupConfigController : PopupBaseController {
 
     // ボタンが押されたら
     void TapLangButtonJPN() {
-        SetLocalizeIndex( 0 );
+        SetLocalizeIndex( CommonLocalizer.DEF_LOC_JPN );
     }
 
     void TapLangButtonENG() {
-        SetLocalizeIndex(1);
+        SetLocalizeIndex(CommonLocalizer.DEF_LOC_ENG);
     }
 
     void TapLangButtonCHNT() {
-        SetLocalizeIndex(2);
+        SetLocalizeIndex(CommonLocalizer.DEF_LOC_CHN_T);
     }
 
     void TapLangButtonCHNS() {
-        SetLocalizeIndex(3);
+        SetLocalizeIndex(CommonLocalizer.DEF_LOC_CHN_S);
     }
 
     /// <summary>
@@ -143,15 +143,15 @@ public class PopupConfigController : PopupBaseController {
         GI_LangText_CHNS.color = Color.gray;
 
         switch ( index ) {
-            case 0:
+            case CommonLocalizer.DEF_LOC_JPN:
                 GI_LangButton_JPN.GetComponent<Image>().sprite = GI_ButtonON;
                 GI_LangText_JPN.color = Color.white;
                 break;
-            case 2:
+            case CommonLocalizer.DEF_LOC_CHN_T:
                 GI_LangButton_CHNT.GetComponent<Image>().sprite = GI_ButtonON;
                 GI_LangText_CHNT.color = Color.white;
                 break;
-            case 3:
+            case CommonLocalizer.DEF_LOC_CHN_S:
                 GI_LangButton_CHNS.GetComponent<Image>().sprite = GI_ButtonON;
                 GI_LangText_CHNS.color = Color.white;
                 break;
