@@ -208,10 +208,10 @@ public class AdsPanelManager : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
                 // Short press bounce: up to 1.2 in 0.025 seconds, then back to 1.0 in 0.15
                 // seconds.
-                Sequence lSequence_ = DOTween.Sequence();
-                lSequence_.Append(PV_ArrLinkButton[i].transform.DOScale(1.2f, 0.025f));
-                lSequence_.Append(PV_ArrLinkButton[i].transform.DOScale(1.0f, 0.15f));
-                lSequence_.Play();
+                Sequence bounce = DOTween.Sequence();
+                bounce.Append(PV_ArrLinkButton[i].transform.DOScale(1.2f, 0.025f));
+                bounce.Append(PV_ArrLinkButton[i].transform.DOScale(1.0f, 0.15f));
+                bounce.Play();
                 break;
             }
         }

@@ -418,9 +418,9 @@ public class BitBallController : MonoBehaviour
             {
                 // Only Y is restored, to the value taken at first init. X and Z keep their current
                 // values.
-                Vector3 _parentpos = GI_Number.transform.localPosition;
-                _parentpos.y = GL_NumberPosY;
-                GI_Number.transform.localPosition = _parentpos;
+                Vector3 _numberpos = GI_Number.transform.localPosition;
+                _numberpos.y = GL_NumberPosY;
+                GI_Number.transform.localPosition = _numberpos;
             }
         }
     }

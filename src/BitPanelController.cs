@@ -223,7 +223,7 @@ bool	PV_IsInit	= false;
 	{
 		if ( !PV_IsInit ){	return;}
 
-		bool	flag	= false;
+		bool	tapped	= false;
 
 		// Only visible bits accept taps; hidden or shrinking ones are ignored.
 		for ( int i = 0; i < GL_BitCount; ++i )	{
@@ -232,12 +232,12 @@ bool	PV_IsInit	= false;
 
 				// ＯＮ⇔ＯＦＦ切替え
 				PV_BitCon[i].FlipBitStatus();
-				flag	= true;
+				tapped	= true;
 				break;
 			}
 		}
 
-		if ( flag ){	CalcBitSum();}
+		if ( tapped ){	CalcBitSum();}
 	}
 
 	/// ビット値合成
@@ -256,10 +256,10 @@ bool	PV_IsInit	= false;
 		if ( gman.GL_IsHexaMode ){
 			// The sum never exceeds 255, so two hex digits cover it, for example 173 shows as "A
 			// D".
-			int	hexa1	= ( sum & 0xF0 ) >> 4;
-			int	hexa2	= sum & 0x0F;
+			int	hexaHigh	= ( sum & 0xF0 ) >> 4;
+			int	hexaLow	= sum & 0x0F;
 
-			GI_Hexa.text	= hexa1.ToString( "X" ) + " " + hexa2.ToString( "X" );
+			GI_Hexa.text	= hexaHigh.ToString( "X" ) + " " + hexaLow.ToString( "X" );
 			GI_Decimal.text	= "( " + sum.ToString() + " )";
 			GI_Number.gameObject.SetActive( false );
 			GI_Hexa.gameObject.SetActive( true );

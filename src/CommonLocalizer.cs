@@ -254,11 +254,11 @@ public static class CommonLocalizer
 			PV_Text = new List<stLocalizeText>();
 		}
 
-		List<List<string>> LineArr = null;
+		List<List<string>> lines = null;
 		TsvFileReader tfr = new TsvFileReader();
-		tfr.ReadTsvFile(filename, ref LineArr);
+		tfr.ReadTsvFile(filename, ref lines);
 
-		foreach (List<string> arr in LineArr)
+		foreach (List<string> arr in lines)
 		{
 			// Rows whose first column is "#" or empty are skipped; every other row must have at
 			// least four columns or indexing below throws.
@@ -289,14 +289,14 @@ public static class CommonLocalizer
 				stl.Page = int.Parse(arr[DEF_INDEX_PAGE]);
 			}
 
-			List<string> speaks = new List<string>();
+			List<string> texts = new List<string>();
 			for (int i = DEF_INDEX_TEXTARRAY; i < arr.Count; i++)
 			{
 				// The file holds a literal backslash followed by n; it is turned into a real line
 				// break here.
-				speaks.Add(arr[i].Replace("\\n", "\n"));
+				texts.Add(arr[i].Replace("\\n", "\n"));
 			}
-			stl.Text = speaks;
+			stl.Text = texts;
 			PV_Text.Add(stl);
 		}
 	}

@@ -23,7 +23,7 @@ public class LockOnController : MonoBehaviour
     public Image GL_CrossHair;
 
     // Private
-    private LineRenderer PV_MySelf;
+    private LineRenderer PV_Line;
 
     ///////////////////////////////
     //初期化
@@ -41,7 +41,7 @@ public class LockOnController : MonoBehaviour
     {
         // Update skips everything until SetTargetAndStartLock has run; InitLockonLine must have
         // set the LineRenderer and robot first.
-        if (GL_Enable == false || PV_MySelf == null || GL_Target == null || GL_BitRobo == null)
+        if (GL_Enable == false || PV_Line == null || GL_Target == null || GL_BitRobo == null)
             return;
 
         SetPosition();
@@ -53,10 +53,10 @@ public class LockOnController : MonoBehaviour
     private void SetPosition()
     {
         // 始点はビットロボ
-        PV_MySelf.SetPosition(0, GL_BitRobo.transform.position);
+        PV_Line.SetPosition(0, GL_BitRobo.transform.position);
 
         // 終点はターゲット
-        PV_MySelf.SetPosition(1, GL_Target.transform.position);
+        PV_Line.SetPosition(1, GL_Target.transform.position);
 
         // 照準は画面スコープに割り当てる
         GL_CrossHair.rectTransform.position = RectTransformUtility.WorldToScreenPoint(Camera.main, GL_Target.transform.position);
@@ -77,7 +77,7 @@ public class LockOnController : MonoBehaviour
         GL_ScopeTop = top;
 
         // The LineRenderer must sit on this same object; without it Update never draws the line.
-        PV_MySelf = gameObject.GetComponent<LineRenderer>();
+        PV_Line = gameObject.GetComponent<LineRenderer>();
 
         // Each lock-on line owns one crosshair, parented under the screen scope so it is
         // positioned in UI space.

@@ -23,7 +23,7 @@ public class MissileController : MonoBehaviour
 
     // Private
     private Vector3 PV_Forward;
-    private Vector2 PV_Rotation;
+    private Vector2 PV_Direction;
 
     ///////////////////////////////
     //初期化
@@ -44,10 +44,10 @@ public class MissileController : MonoBehaviour
             return;
 
         // 向きを求める
-        PV_Rotation = (GL_Target.transform.position - gameObject.transform.position).normalized;
+        PV_Direction = (GL_Target.transform.position - gameObject.transform.position).normalized;
 
         // ターゲットの方向へ向ける
-        gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, PV_Rotation);
+        gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, PV_Direction);
 
         // 物理移動
         PV_Forward.y = GL_Speed * Time.deltaTime;

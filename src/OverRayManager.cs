@@ -288,9 +288,9 @@ public class OverRayManager : MonoBehaviour {
 			}
 		}
 		// 該当なし
-		GameObject plus = Instantiate(GI_StarPrefab);
-		plus.transform.SetParent(GI_StarTop.transform, false);
-		StarController cont = plus.GetComponent <StarController>();
+		GameObject star = Instantiate(GI_StarPrefab);
+		star.transform.SetParent(GI_StarTop.transform, false);
+		StarController cont = star.GetComponent <StarController>();
 		cont.AppearStarBaloon(ball_pos, point, GL_GameMan, false);
 
 		PV_ArrStar.Add(cont);

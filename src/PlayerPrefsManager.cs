@@ -85,8 +85,8 @@ public class PlayerPrefsManager : MonoBehaviour
 		GL_IsFirst = false;
 
 		// 初回サービスプレイ化チェック
-		int mode = PlayerPrefsElite.GetInt(PREF_FIRST_EXEC);
-		if( mode == 0 ){
+		int firstExec = PlayerPrefsElite.GetInt(PREF_FIRST_EXEC);
+		if( firstExec == 0 ){
 			// 何らかの理由でゲームが正常起動でないためPrefsを初期化する
 			CommonData.GL_IsFirstContact = true;
 			ClearPlayerPrefs();
@@ -249,13 +249,13 @@ public class PlayerPrefsManager : MonoBehaviour
 	{
 		List<stChapter> list = CommonConsts.GetChapterList();
 
-		for (int count = 0; count < list.Count; count++) {
+		for (int i = 0; i < list.Count; i++) {
 			// プレファレンス用文字列
-			string key = PREF_CHAPTER_STATUS + list[count].ChapterStr;
+			string key = PREF_CHAPTER_STATUS + list[i].ChapterStr;
 
 			// ステータスのロード
 			int status = PlayerPrefsElite.GetInt(key);
-			CommonConsts.SetChapterStatus(list[count].ChapterID, (CHAPTER_STATUS)status);
+			CommonConsts.SetChapterStatus(list[i].ChapterID, (CHAPTER_STATUS)status);
 		}
 	}
 

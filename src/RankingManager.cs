@@ -133,10 +133,10 @@ public class RankingManager : MonoBehaviour
 		reportedScore = false;
 		Debug.Log("TRYBIT2 : スコア " + score + " を次の Leaderboard に報告します。" + leaderboardID);
 
-		Social.ReportScore(score, leaderboardID, (bool success_) => {
-			Debug.Log(success_ ? "TRYBIT2 : スコア報告は成功しました" : "スコア報告は失敗しました");
+		Social.ReportScore(score, leaderboardID, (bool success) => {
+			Debug.Log(success ? "TRYBIT2 : スコア報告は成功しました" : "スコア報告は失敗しました");
 			// handle success or failure
-			reportedScore = success_;
+			reportedScore = success;
 		});
 
 		return reportedScore;		// Googlessランキング成功？

@@ -370,7 +370,7 @@ public class StageManager : MonoBehaviour
         Color light_blue = new Color((float)0x4F / 0xFF, (float)0xE9 / 0xFF, (float)0xFF / 0xFF, 1.0f);    // Light Blue
 
         // 反映体色
-        Color col_ball = Color.white;
+        Color col_back = Color.white;
 
         int main_stage = mainstage;
         // Stages 12 and up wrap by twelve, so 12 shows blue again. A negative stage falls to light
@@ -384,31 +384,31 @@ public class StageManager : MonoBehaviour
             case 1:
             case 2:
             case 3:
-                col_ball = blue;
+                col_back = blue;
                 break;
 
             case 4:
             case 5:
-                col_ball = green;
+                col_back = green;
                 break;
 
             case 6:
             case 7:
-                col_ball = orange;
+                col_back = orange;
                 break;
 
             case 8:
             case 9:
-                col_ball = red;
+                col_back = red;
                 break;
 
             case 10:
             case 11:
-                col_ball = pink;
+                col_back = pink;
                 break;
 
             default:
-                col_ball = light_blue;
+                col_back = light_blue;
                 break;
         }
 
@@ -420,7 +420,7 @@ public class StageManager : MonoBehaviour
         {
             // The pulsing fade starts only after the colour tween ends, so the fade runs on the
             // new colour.
-            GI_Background.DOColor(col_ball, 1.0f).SetEase(Ease.Linear).OnComplete(() =>
+            GI_Background.DOColor(col_back, 1.0f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 // Loops -1 with Yoyo keeps alpha swinging between full and 0.87 until the next
                 // DOKill.
@@ -429,7 +429,7 @@ public class StageManager : MonoBehaviour
         }
         else
         {
-            GI_Background.color = col_ball;
+            GI_Background.color = col_back;
             GI_Background.DOFade(0.87f, 1.0f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
         }
     }

@@ -62,10 +62,10 @@ public class StarController : MonoBehaviour {
             GetComponent<RectTransform>().position = ball_pos;
         }
         
-        PV_StarCoroutine        = StartCoroutine(StartPointAnimation());	
+        PV_StarCoroutine        = StartCoroutine(StartStarAnimation());	
     }
 
-    IEnumerator StartPointAnimation()
+    IEnumerator StartStarAnimation()
     {
         Image starImage         = gameObject.GetComponent<Image>();
         PV_Rect                 = starImage.rectTransform;
@@ -126,13 +126,13 @@ public class StarController : MonoBehaviour {
         GL_RoboEffect.gameObject.SetActive(true);
         GL_RoboEffect.gameObject.transform.position = robo_pos;
         if(PV_IsIntro){
-            GameObject particle = GL_RoboEffect.gameObject;
+            GameObject effect = GL_RoboEffect.gameObject;
             // In the intro the effect is moved under the star's parent and scaled and sorted so it
             // draws above the UI.
-            particle.transform.SetParent(transform.parent);
-            particle.transform.localScale = new Vector3(80,80,80);
-            particle.GetComponent<ParticleSystemRenderer>().sortingLayerName = "EFFECT";
-            particle.GetComponent<ParticleSystemRenderer>().sortingOrder = 30;
+            effect.transform.SetParent(transform.parent);
+            effect.transform.localScale = new Vector3(80,80,80);
+            effect.GetComponent<ParticleSystemRenderer>().sortingLayerName = "EFFECT";
+            effect.GetComponent<ParticleSystemRenderer>().sortingOrder = 30;
         }
         GL_RoboEffect.Play();
     }

@@ -306,9 +306,9 @@ public class SwipeController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             return;
         }
 
-        Vector2 spressto    = transform.InverseTransformPoint(posdata.pressPosition);
-        Vector2 splicepto   = transform.InverseTransformPoint(posdata.position);
-        float sdifference   = splicepto.x - spressto.x;
+        Vector2 pressPos    = transform.InverseTransformPoint(posdata.pressPosition);
+        Vector2 currentPos   = transform.InverseTransformPoint(posdata.position);
+        float sdifference   = currentPos.x - pressPos.x;
 
         // 画面切り替え
         if (Mathf.Abs(sdifference) > DEF_SCROLL_THRESHOLD)

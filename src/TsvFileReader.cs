@@ -37,13 +37,13 @@ public class TsvFileReader
         while(sr.Peek() != -1){
             List<string> list = new List<string>();
             //1行読み込み
-            string aTemp = sr.ReadLine();
+            string line = sr.ReadLine();
             //Tab区切りで格納
-            string[] aStr = aTemp.Split(DEF_SPLITCHAR);
+            string[] cells = line.Split(DEF_SPLITCHAR);
 
-            foreach(string next in aStr){
+            foreach(string cell in cells){
                 //リストに入れる
-                list.Add(next.Trim());
+                list.Add(cell.Trim());
             }
             dat.Add(list);
         }
