@@ -1,5 +1,5 @@
 // The engine's part: builds in code the scene that the engine would load from its scene file
-// (objects, inspector references and values), then loads it. See SCENE.md.
+// (objects, inspector references and values), then loads it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -568,7 +568,7 @@ public static class SceneBuilder
     }
 
     //------------------------------------------------
-    // The fill rule (SCENE.md part 1)
+    // The fill rule
     //------------------------------------------------
     private static void Fill(Component c, int depth, Transform parent = null)
     {

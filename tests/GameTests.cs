@@ -5,7 +5,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-10, 17 and 21: the main game, warnings, game over, continue, double points, pause,
+// The main game, warnings, game over, continue, double points, pause,
 // ranking and test mode; then the scoring and stage rules they rest on.
 public class GameTests
 {
@@ -98,7 +98,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 5: the main game
+    // The main game
     //------------------------------------------------
     [Fact]
     public void MainGameShootsMatchingBallsScoresAndAdvancesTheStage()
@@ -152,7 +152,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 6: hexa and stealth warnings
+    // Hexa and stealth warnings
     //------------------------------------------------
     [Theory]
     [InlineData("STAGE_HEXA=1 STAGE_STEALTH=9", "WARN_HEXA", "POPUP_HEXA", "HEXA MODE!")]
@@ -202,7 +202,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 7: game over
+    // Game over
     //------------------------------------------------
     [Fact]
     public void BallReachingTheRobotEndsTheGameAndCloseSavesTheBest()
@@ -258,7 +258,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 8: continue
+    // Continue
     //------------------------------------------------
     [Fact]
     public void MovieContinueResumesTheSameStageOncePerRun()
@@ -322,7 +322,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 9: double points
+    // Double points
     //------------------------------------------------
     [Fact]
     public void PlayX2ShowsTheAdAndDoublesThePoints()
@@ -344,7 +344,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 10: pause
+    // Pause
     //------------------------------------------------
     [Fact]
     public void PauseStopsGameTimeUntilResumeAndTitleLeavesTheGame()
@@ -370,7 +370,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 17: ranking
+    // Ranking
     //------------------------------------------------
     [Fact]
     public void NewBestIsReportedAndRankedOnTitleAndLeaderboard()
@@ -401,7 +401,7 @@ public class GameTests
     }
 
     //------------------------------------------------
-    // Job 21: test mode
+    // Test mode
     //------------------------------------------------
     [Fact]
     public void TestModeUsesItsLockOnAndSpeedStaysOnTheStageAndKeepsTheRobot()

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 1: the first launch shows the introduction.
+// The first launch shows the introduction.
 public class IntroTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11-16 and 18-20: the title's menus (power-up, config, legal, remove ads, chapter select,
+// The title's menus (power-up, config, legal, remove ads, chapter select,
 // exit), the debug panel, remote tuning and analytics; then the rules they rest on.
 public class MenuTests
 {

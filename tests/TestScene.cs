@@ -88,7 +88,7 @@ public static class TestScene
         return Program.Show();
     }
 
-    // No script threw while the job ran
+    // No script threw while the test ran
     public static void NoErrors()
     {
         Assert.Empty(Engine.Errors);

@@ -5,7 +5,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2-4: the title with its login bonus, a later launch, the tutorial; then the rules they rest on.
+// The title with its login bonus, a later launch, the tutorial; then the rules they rest on.
 public class TitleTutorialTests
 {
     // Every introduction page's Next, the last one closing the introduction
