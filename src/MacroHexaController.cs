@@ -39,7 +39,7 @@ public class MacroHexaController : MonoBehaviour
   bool PV_Inverse;
   const float rotateSpeedTuner = 30f; //ボールの回転速度をここで調整
   Queue<int> PV_PrevNumbers; // ２値が連続で重ならないよう保存しておくキュー
-  IntroBitBallController GI_IntroBitBallController;
+  IntroBitBallController PV_IntroBitBallController;
   int PV_MaxQueueLength = 5; // 履歴の最大数
   /// <summary>
   /// 10 is hex A, the first digit shown.
@@ -52,9 +52,9 @@ public class MacroHexaController : MonoBehaviour
     PV_ShadowList = new RectTransform[]{GI_Shadow};
     PV_InitialPositionList = new Vector3[]{GI_BitBall.parent.localPosition};
     // The ball's controller sits on the parent, the same object LerpBall moves.
-    GI_IntroBitBallController = GI_BitBall.parent.GetComponent<IntroBitBallController>();
-    GI_IntroBitBallController.SetActive();
-    GI_IntroBitBallController.SetScale();
+    PV_IntroBitBallController = GI_BitBall.parent.GetComponent<IntroBitBallController>();
+    PV_IntroBitBallController.SetActive();
+    PV_IntroBitBallController.SetScale();
 
     StartCoroutine( NumberAnimation() );
   }
@@ -90,22 +90,22 @@ public class MacroHexaController : MonoBehaviour
   private void UpdateNumber() {
     // 数値判定
     switch(PV_CurrentNum) {
-      case 10: GI_IntroBitBallController.SetNumber(GI_NumSprite_A);
+      case 10: PV_IntroBitBallController.SetNumber(GI_NumSprite_A);
                break;
-      case 11: GI_IntroBitBallController.SetNumber(GI_NumSprite_B);
+      case 11: PV_IntroBitBallController.SetNumber(GI_NumSprite_B);
                break;
-      case 12: GI_IntroBitBallController.SetNumber(GI_NumSprite_C);
+      case 12: PV_IntroBitBallController.SetNumber(GI_NumSprite_C);
                break;
-      case 13: GI_IntroBitBallController.SetNumber(GI_NumSprite_D);
+      case 13: PV_IntroBitBallController.SetNumber(GI_NumSprite_D);
                break;
-      case 14: GI_IntroBitBallController.SetNumber(GI_NumSprite_E);
+      case 14: PV_IntroBitBallController.SetNumber(GI_NumSprite_E);
                break;
-      case 15: GI_IntroBitBallController.SetNumber(GI_NumSprite_F);
+      case 15: PV_IntroBitBallController.SetNumber(GI_NumSprite_F);
                break;
       default: Debug.Log("Number: " + PV_CurrentNum + " is not supported in introduction");
                break;
     }
-    GI_IntroBitBallController.SetBitSprite(PV_CurrentNum);
+    PV_IntroBitBallController.SetBitSprite(PV_CurrentNum);
 
     // カレントの数値を更新
     if(PV_CurrentNum < 15) {

@@ -28,7 +28,7 @@ public class MacroLockOnController : MonoBehaviour
 
     private Queue<int> PV_PrevNumbers;
     private int PV_CurrentNum;
-    private IntroBitBallController GI_IntroBitBallController;
+    private IntroBitBallController PV_IntroBitBallController;
     private int PV_MaxQueueLength = 5;
 
     private void Start()
@@ -86,7 +86,7 @@ public class MacroLockOnController : MonoBehaviour
 
             // ミサイルが到着後
             SoundPlayer.StopLockOnSound();
-            GI_IntroBitBallController.DestroyBall(GI_GameMan, true);
+            PV_IntroBitBallController.DestroyBall(GI_GameMan, true);
             SoundPlayer.PlaySE(SOUND_TYPE.DestroyBall1);
             GI_IntroSpeedIcon.SetActive(false);
 
@@ -124,26 +124,26 @@ public class MacroLockOnController : MonoBehaviour
             UIBitBall_1.SetActive(true);
             UIBitBall_2.SetActive(false);
             UIBitBall_3.SetActive(false);
-            GI_IntroBitBallController = UIBitBall_1.GetComponent<IntroBitBallController>();
+            PV_IntroBitBallController = UIBitBall_1.GetComponent<IntroBitBallController>();
         }
         else if (PV_CurrentNum == 2 || PV_CurrentNum == 3)
         {
             UIBitBall_1.SetActive(false);
             UIBitBall_2.SetActive(true);
             UIBitBall_3.SetActive(false);
-            GI_IntroBitBallController = UIBitBall_2.GetComponent<IntroBitBallController>();
+            PV_IntroBitBallController = UIBitBall_2.GetComponent<IntroBitBallController>();
         }
         else
         {
             UIBitBall_1.SetActive(false);
             UIBitBall_2.SetActive(false);
             UIBitBall_3.SetActive(true);
-            GI_IntroBitBallController = UIBitBall_3.GetComponent<IntroBitBallController>();
+            PV_IntroBitBallController = UIBitBall_3.GetComponent<IntroBitBallController>();
         }
 
         // ボールの数値とサイズを更新
         UpdateNumber();
-        GI_IntroBitBallController.SetScale();
+        PV_IntroBitBallController.SetScale();
     }
 
     // 生成したボールに表示数値を追加
@@ -153,28 +153,28 @@ public class MacroLockOnController : MonoBehaviour
         switch (PV_CurrentNum)
         {
             case 0:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_00);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_00);
                 break;
             case 1:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_01);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_01);
                 break;
             case 2:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_02);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_02);
                 break;
             case 3:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_03);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_03);
                 break;
             case 4:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_04);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_04);
                 break;
             case 5:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_05);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_05);
                 break;
             case 6:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_06);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_06);
                 break;
             case 7:
-                GI_IntroBitBallController.SetNumber(GI_NumSprite_07);
+                PV_IntroBitBallController.SetNumber(GI_NumSprite_07);
                 break;
             default:
                 Debug.Log("Number: " + PV_CurrentNum + " is not supported in introduction");
@@ -182,7 +182,7 @@ public class MacroLockOnController : MonoBehaviour
         }
 
         // ボールのリングスプライトを更新
-        GI_IntroBitBallController.SetBitSprite(PV_CurrentNum);
+        PV_IntroBitBallController.SetBitSprite(PV_CurrentNum);
     }
 
     // 渡された num に該当するBitPanelを起動する
